@@ -1,0 +1,73 @@
+using System;
+
+using System.Net.Sockets;
+
+namespace Parsifal
+{
+    /// <summary>
+    /// Sends a string without blocking; completion is handled in OnSendedData on a thread-pool
+    /// thread.
+    /// </summary>
+    public class ManageAsyncSendingData
+    {
+        
+
+         private const int bufferDataReader = 1024;
+        
+         byte[] bData;
+         private Utility iUtility;
+
+       
+
+        public ManageAsyncSendingData(Utility aUtility)
+        {
+            this.iUtility = aUtility;
+        }// end constructor
+
+        public void SendData(System.Net.Sockets.Socket aClient, String data)
+        {
+            
+            try
+            {
+                // The 1024-byte array is replaced at once by the converted array, so a message is
+                // not limited to that size.
+                bData = new byte[bufferDataReader];
+                bData = iUtility.ConvertStringToBye(data);
+                // bData is an instance field, so overlapping calls on the same object overwrite
+                // the reference while an earlier send may still be pending.
+                aClient.BeginSend(bData, 0, bData.Length, SocketFlags.None, new AsyncCallback(OnSendedData),aClient);
+
+
+            }// end try
+
+            catch (Exception ex)
+            {
+                throw ex;
+            }// end catch
+
+        }// end method
+
+        private void OnSendedData(IAsyncResult iar)
+        {
+            try
+            {
+
+                Socket remote = (Socket)iar.AsyncState;
+                remote.EndSend(iar);            
+            }// end try
+
+            catch (Exception ex)
+            {
+            
+            
+                // This exception is thrown on the callback thread, so SendData's caller never sees
+                // it, and the original error is lost.
+                throw new Exception();            
+            
+            }// end catch
+
+        }// end method
+
+
+    }// end class
+}// end namespace
