@@ -25,7 +25,7 @@ namespace Parsifal
             {   iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendNickSend : enter", NLog.LogLevel.Info);
                 // The command word comes from a static member of eWordCodeForProtocol, so the
                 // instance created in the constructor is not used when a frame is built.
-                string comandString = eWordCodeForProtocol.NICK_SEND + "{##}" ;
+                string comandString = eWordCodeForProtocol.mNickSend + "{##}" ;
                 byte[] msg;
                 // The receiving side cuts the nick at the first "/", so a nick containing "/"
                 // would be split wrongly there; nothing is escaped here.
@@ -50,7 +50,7 @@ namespace Parsifal
             try
             {
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendConnectoRec : enter", NLog.LogLevel.Info);
-                string comandString = eWordCodeForProtocol.CONNECT_TO_REC + "{##}";
+                string comandString = eWordCodeForProtocol.mConnectToRec + "{##}";
                 byte[] msg = iUtility.ConvertStringToBye(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendConnecttoResc : dati  " + comandString, NLog.LogLevel.Info);
@@ -71,7 +71,7 @@ namespace Parsifal
             try
             {
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendCreateServerRec : enter", NLog.LogLevel.Info);
-                string comandString = eWordCodeForProtocol.CREATE_SERVER_REC + "{##}";
+                string comandString = eWordCodeForProtocol.mCreateServerRec + "{##}";
                 byte[] msg = iUtility.ConvertStringToBye(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendCreateServer : dati  " + comandString, NLog.LogLevel.Info);
@@ -88,7 +88,7 @@ namespace Parsifal
             try
             {
 
-                string comandString = eWordCodeForProtocol.MSG_SEND + "{##}";
+                string comandString = eWordCodeForProtocol.mMsgSend + "{##}";
                 byte[] msg_b;
                 // This matches the MSG_SEND parser: the nick must not contain "/", and any "##"
                 // inside msg ends the message early on the receiving side.
@@ -112,7 +112,7 @@ namespace Parsifal
             try
             {
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendMessageReceived : enter", NLog.LogLevel.Info);
-                string comandString = eWordCodeForProtocol.MSG_SEND_REC + "{##}";
+                string comandString = eWordCodeForProtocol.mMsgSendRec + "{##}";
                 byte[] msg = iUtility.ConvertStringToBye(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendMessageReceived : dati  " + comandString, NLog.LogLevel.Info);
@@ -130,7 +130,7 @@ namespace Parsifal
             try
             {
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPlaylistITemRec : enter", NLog.LogLevel.Info);
-                string comandString = eWordCodeForProtocol.PLAYLIST_ITEM_REC + "{##}";
+                string comandString = eWordCodeForProtocol.mPlaylistItemRec + "{##}";
                 byte[] msg = iUtility.ConvertStringToBye(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPlaylistITemRec : dati  " + comandString, NLog.LogLevel.Info);
@@ -151,7 +151,7 @@ namespace Parsifal
             try
             {
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPlaylistItemAdd : enter", NLog.LogLevel.Info);
-                string comandString = eWordCodeForProtocol.PLAYLIST_ITEM_ADD + "{##}";
+                string comandString = eWordCodeForProtocol.mPlaylistItemAdd + "{##}";
                 byte[] msg;
                 // The field order Artist/Song/Duration/NickServer must match
                 // getPlaylistInfoFromStream. A "/" inside Artist, Song or Duration shifts every
@@ -178,7 +178,7 @@ namespace Parsifal
             try
             {
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPLaylistItemRem : enter", NLog.LogLevel.Info);
-                string comandString = eWordCodeForProtocol.PLAYLIST_ITEM_REM + "{##}";
+                string comandString = eWordCodeForProtocol.mPlaylistItemRem + "{##}";
                 byte[] msg;
                 // Uses the same four-field layout as the add frame, so the receiver parses both
                 // with one routine.
@@ -203,7 +203,7 @@ namespace Parsifal
             try
             {
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPlaylistITemAddRec : enter", NLog.LogLevel.Info);
-                string comandString = eWordCodeForProtocol.PLAYLIST_ITEM_ADD_REC + "{##}";
+                string comandString = eWordCodeForProtocol.mPLaylistItemAddRec + "{##}";
                 byte[] msg = iUtility.ConvertStringToBye(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPlaylistITemAddRec : dati  " + comandString, NLog.LogLevel.Info);
@@ -222,7 +222,7 @@ namespace Parsifal
              try
             {
                  iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPlaylistITemRemRec : enter", NLog.LogLevel.Info);
-                string comandString = eWordCodeForProtocol.PLAYLIST_ITEM_REM_REC + "{##}";
+                string comandString = eWordCodeForProtocol.mPlaylistItemRemRec + "{##}";
                 byte[] msg = iUtility.ConvertStringToBye(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPlaylistITemRemRec : dati  " + comandString, NLog.LogLevel.Info);
@@ -245,7 +245,7 @@ namespace Parsifal
               try
             {
                   iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPlaylistITemLastRec : enter", NLog.LogLevel.Info);
-                string comandString = eWordCodeForProtocol.PLAYLIST_ITEM_LAST_REC + "{##}";
+                string comandString = eWordCodeForProtocol.mPlaylistItemLastRec + "{##}";
                 byte[] msg = iUtility.ConvertStringToBye(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPlaylistITemLastRec : dati  " + comandString, NLog.LogLevel.Info);
@@ -267,7 +267,7 @@ namespace Parsifal
               try
             {
                   iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendSongActive : enter", NLog.LogLevel.Info);
-                string comandString = eWordCodeForProtocol.SONG_ACTIVE_REC + "{##}";
+                string comandString = eWordCodeForProtocol.mSongActiveRec + "{##}";
                 byte[] msg = iUtility.ConvertStringToBye(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendSongActive : dati  " + comandString, NLog.LogLevel.Info);
@@ -286,7 +286,7 @@ namespace Parsifal
             try
             {
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendSpeackerOffRec : enter", NLog.LogLevel.Info);
-                string comandString = eWordCodeForProtocol.SPEACKER_OFF_REC + "{##}";
+                string comandString = eWordCodeForProtocol.mSpeackerOffRec + "{##}";
                 byte[] msg = iUtility.ConvertStringToBye(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendSpeackerOffRec : dati  " + comandString, NLog.LogLevel.Info);
@@ -305,7 +305,7 @@ namespace Parsifal
               try
             {
                   iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendSpeackerOnRec : enter", NLog.LogLevel.Info);
-                string comandString = eWordCodeForProtocol.SPEACKER_ON_REC + "{##}";
+                string comandString = eWordCodeForProtocol.mSpeackerOnRec + "{##}";
                 byte[] msg = iUtility.ConvertStringToBye(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendSpeackerOnRec : dati  " + comandString, NLog.LogLevel.Info);
@@ -324,7 +324,7 @@ namespace Parsifal
             try
             {
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendStopServerRec : enter", NLog.LogLevel.Info);
-                string comandString = eWordCodeForProtocol.STOP_SERVER_REC + "{##}";
+                string comandString = eWordCodeForProtocol.mStopServerRec + "{##}";
                 byte[] msg = iUtility.ConvertStringToBye(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendStopServerRec : dati  " + comandString, NLog.LogLevel.Info);

@@ -30,7 +30,7 @@ namespace Parsifal
               FileName = "${basedir}/logs/logfile.txt",
               // ${basedir} means the base directory of current application. 
               KeepFileOpen = false,
-              Encoding = "iso-8859-2",
+              Encoding = System.Text.Encoding.GetEncoding("iso-8859-2"),
               MaxArchiveFiles = 50000
           };
 
@@ -130,7 +130,7 @@ namespace Parsifal
            // This writes the key's default unnamed value as the string "15" and creates the key if
            // it is absent. Writing under HKEY_CLASSES_ROOT needs write access to that hive.
            Registry.SetValue("HKEY_CLASSES_ROOT\\Software\\Microsoft\\Windows Media Tools\\Encoder\\MaxClientConnections",
-               "", 15, RegistryValueKind.String);
+               "", "15", RegistryValueKind.String);
        }
   }
 }
