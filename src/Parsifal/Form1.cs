@@ -12,7 +12,7 @@ using WMPLib;
 using WMEncoderLib;
 using torveRio;
 using NLog;
-using UltraID3Lib;
+using HundredMilesSoftware.UltraID3Lib;
 using CyroZa;
 using Parsifal.GUI;
 
@@ -324,6 +324,9 @@ namespace Parsifal
                 {
                     iPServer = new protocolParserServer(iUt);
                     iManageSendData = new ManageSendDataServer(iUt);
+                    iPClient = new protocolParserClient(iUt);
+                    iManageSendDataClient = new ManageSendDataClient(iUt);
+                    iManageClientEvent = new ManageParserClientEvent(iPClient, iManageSendDataClient, iUt);
                     iManageServerEvent = new ManageParserServerEvent(iPServer, iManageSendData, iClientPlusCollection, iUt, iManagePlaylistServer);
                 }
                 catch (Exception yxt)
