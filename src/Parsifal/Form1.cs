@@ -1455,9 +1455,18 @@ namespace Parsifal
             if (button7.Text == "Invia ...")
             {
                 dxSendo.Service1 lSend = new dxSendo.Service1();
-                int lRes = lSend.Sendo("YOUR_SERVICE_KEY",
+                // A hub that cannot be reached leaves lRes at 0, so the warning below shows.
+                int lRes = 0;
+                try
+                {
+                    lRes = lSend.Sendo("YOUR_SERVICE_KEY",
             "Feedback da utente Parsifal", "Utente con mail :" + txtMail.Text + Environment.NewLine
             + txtComment.Text);
+                }
+                catch (Exception xpt)
+                {
+                    iManageError.GetErrorAndDevelop(xpt);
+                }
 
                 // The service returns 1 on success. The fields are reset whatever the result.
                 if (lRes == 1)
