@@ -36,6 +36,7 @@ namespace Parsifal
             this.button1 = new System.Windows.Forms.Button();
             this.axWindowsMediaPlayer1 = new AxWMPLib.AxWindowsMediaPlayer();
             this.service11 = new Parsifal.galraBex.Service1();
+            this.button3 = new Glass.GlassButton();
             this.button6 = new Glass.GlassButton();
             this.button5 = new Glass.GlassButton();
             this.button4 = new Glass.GlassButton();
@@ -90,6 +91,17 @@ namespace Parsifal
             this.service11.Credentials = null;
             this.service11.Url = "http://www.radio-hub.example/service1.asmx";
             this.service11.UseDefaultCredentials = false;
+            // 
+            // button3
+            // 
+            this.button3.BackColor = System.Drawing.Color.LightSkyBlue;
+            this.button3.GlowColor = System.Drawing.Color.Navy;
+            this.button3.Location = new System.Drawing.Point(483, 124);
+            this.button3.Name = "button3";
+            this.button3.Size = new System.Drawing.Size(93, 20);
+            this.button3.TabIndex = 26;
+            this.button3.Text = "Opzioni";
+            this.button3.Click += new System.EventHandler(this.button3_Click_2);
             // 
             // button6
             // 
@@ -486,6 +498,7 @@ namespace Parsifal
             this.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("$this.BackgroundImage")));
             this.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
             this.ClientSize = new System.Drawing.Size(593, 480);
+            this.Controls.Add(this.button3);
             this.Controls.Add(this.button6);
             this.Controls.Add(this.button5);
             this.Controls.Add(this.button4);
