@@ -72,7 +72,7 @@ namespace CyroZa
                 iHashValue = new Hashtable();
                 //verifica esistenza file
                 iFile = new StreamReader(mPathFile);
-                
+                iFile.Close();
             }
             catch (FileNotFoundException)
             {
@@ -86,8 +86,8 @@ namespace CyroZa
             }
             finally
             {
-                // When the try succeeded, this opens the file a second time; the first reader is
-                // replaced without being closed.
+                // When the try succeeded, this opens the file a second time; the first reader was
+                // closed, so WriteSettings can write the file later.
                 iFile = new StreamReader(mPathFile);
                 LoadSettings();
             }
