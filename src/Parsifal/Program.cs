@@ -18,8 +18,11 @@ namespace Parsifal
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            // Form1 is made first, so the Windows Forms synchronization context (which Mono keeps
+            // for the whole program) belongs to the main thread and not to the splash thread.
+            Form1 lForm = new Form1();
             StartSplash();
-            Application.Run(new Form1());
+            Application.Run(lForm);
         }
 
         /// <summary>

@@ -17,17 +17,36 @@ namespace Parsifal.Tests
     /// </summary>
     internal static class FormHarness
     {
+        private static Control sUi = null;
+
+        /// <summary>
+        /// Runs aBody on the one UI thread of the test run. Mono keeps a single Windows Forms
+        /// synchronization context for the whole process, bound to the first thread that made a
+        /// control, so every form of the tests lives on that thread.
+        /// </summary>
         public static void RunSta(Action aBody)
         {
+            if (sUi == null)
+            {
+                ManualResetEvent lReady = new ManualResetEvent(false);
+                Thread lThread = new Thread(delegate ()
+                {
+                    sUi = new Control();
+                    sUi.CreateControl();
+                    lReady.Set();
+                    Application.Run();
+                });
+                lThread.SetApartmentState(ApartmentState.STA);
+                lThread.IsBackground = true;
+                lThread.Start();
+                lReady.WaitOne();
+            }
             ExceptionDispatchInfo lError = null;
-            Thread lThread = new Thread(delegate ()
+            sUi.Invoke((MethodInvoker)delegate
             {
                 try { aBody(); }
                 catch (Exception e) { lError = ExceptionDispatchInfo.Capture(e); }
             });
-            lThread.SetApartmentState(ApartmentState.STA);
-            lThread.Start();
-            lThread.Join();
             if (lError != null) lError.Throw();
         }
 
