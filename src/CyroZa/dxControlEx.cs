@@ -98,7 +98,7 @@ namespace CyroZa
             SmoothingMode lOldMode = g.SmoothingMode;
             g.SmoothingMode = SmoothingMode.AntiAlias;
 
-            using (GraphicsPath lPath = CreateRoundRectangle(lRect, 4))
+            using (GraphicsPath lPath = dxPanel.CreateRoundRectangle(lRect, 4))
             {
                 using (Pen lPen = new Pen(mOuterBorderColor))
                 {
@@ -107,7 +107,7 @@ namespace CyroZa
             }
             Rectangle lInner = lRect;
             lInner.Inflate(-1, -1);
-            using (GraphicsPath lPath = CreateRoundRectangle(lInner, 4))
+            using (GraphicsPath lPath = dxPanel.CreateRoundRectangle(lInner, 4))
             {
                 using (Pen lPen = new Pen(mInnerBorderColor))
                 {
@@ -117,7 +117,7 @@ namespace CyroZa
 
             if (mShowGlow)
             {
-                DrawGlowItem(lInner, g, mOuterBorderColor);
+                dxPanel.DrawGlowItem(lInner, g, mOuterBorderColor);
             }
 
             // LeftMargin is kept on the side the text starts from: the right with RightToLeft.Yes.
@@ -166,25 +166,6 @@ namespace CyroZa
             }
         }
 
-        private void DrawGlowItem(Rectangle rect, Graphics g, Color aColor)
-        {
-            using (GraphicsPath shinePath = CreateRoundRectangle(rect, 4))
-            {
-                g.SetClip(shinePath, CombineMode.Intersect);
-                using (GraphicsPath bottomPath = CreateBottomRadialPath(rect))
-                {
-                    using (PathGradientBrush bBrush = new PathGradientBrush(bottomPath))
-                    {
-                        int centerOpacity = 36;
-                        bBrush.CenterColor = Color.FromArgb(centerOpacity, aColor);
-                        bBrush.SurroundColors = new Color[] { Color.FromArgb(0, aColor) };
-                        g.FillPath(bBrush, bottomPath);
-                    }
-                }
-                g.ResetClip();
-            }
-        }
-
         /// <summary>
         /// Shine over the top half, from ShineOpacity down to a third of it.
         /// </summary>
@@ -193,7 +174,7 @@ namespace CyroZa
             Rectangle n_shineRect = rect;
             n_shineRect.Height = n_shineRect.Height >> 1;
             n_shineRect.Height += 1;
-            using (GraphicsPath shinePath = CreateTopRoundRectangle(n_shineRect, 4))
+            using (GraphicsPath shinePath = dxPanel.CreateTopRoundRectangle(n_shineRect, 4))
             {
                 n_shineRect.Height += 1;
                 int alpha = (int)mShineOpacity;
@@ -202,57 +183,6 @@ namespace CyroZa
                     g.FillPath(shineBrush, shinePath);
                 }
             }
-        }
-
-        private GraphicsPath CreateRoundRectangle(Rectangle rectangle, int radius)
-        {
-            GraphicsPath gp = new GraphicsPath();
-            int left = rectangle.Left;
-            int top = rectangle.Top;
-            int width = rectangle.Width;
-            int height = rectangle.Height;
-            int diameter = radius << 1;
-            gp.AddArc(left, top, diameter, diameter, 180, 90);
-            gp.AddLine(left + radius, top, left + width - radius, top);
-            gp.AddArc(left + width - diameter, top, diameter, diameter, 270, 90);
-            gp.AddLine(left + width, top + radius, left + width, top + height - radius);
-            gp.AddArc(left + width - diameter, top + height - diameter, diameter, diameter, 0, 90);
-            gp.AddLine(left + width - radius, top + height, left + radius, top + height);
-            gp.AddArc(left, top + height - diameter, diameter, diameter, 90, 90);
-            gp.AddLine(left, top + height - radius, left, top + radius);
-            gp.CloseFigure();
-            return gp;
-        }
-
-        private GraphicsPath CreateTopRoundRectangle(Rectangle rectangle, int radius)
-        {
-            GraphicsPath gp = new GraphicsPath();
-            int left = rectangle.Left;
-            int top = rectangle.Top;
-            int width = rectangle.Width;
-            int height = rectangle.Height;
-            int diameter = radius << 1;
-            gp.AddArc(left, top, diameter, diameter, 180, 90);
-            gp.AddLine(left + radius, top, left + width - radius, top);
-            gp.AddArc(left + width - diameter, top, diameter, diameter, 270, 90);
-            gp.AddLine(left + width, top + radius, left + width, top + height);
-            gp.AddLine(left + width, top + height, left, top + height);
-            gp.AddLine(left, top + height, left, top + radius);
-            gp.CloseFigure();
-            return gp;
-        }
-
-        private GraphicsPath CreateBottomRadialPath(Rectangle rectangle)
-        {
-            GraphicsPath gp = new GraphicsPath();
-            RectangleF radialRect = (RectangleF)rectangle;
-            radialRect.X -= rectangle.Width * 0.35F;
-            radialRect.Y -= rectangle.Height * 0.15F;
-            radialRect.Width *= 1.7F;
-            radialRect.Height *= 2.3F;
-            gp.AddEllipse(radialRect);
-            gp.CloseFigure();
-            return gp;
         }
 
         #region property set/get

@@ -193,7 +193,7 @@ namespace CyroZa
             }
         }
 
-        private void DrawGlowItem(Rectangle rect, Graphics g, Color aColor)
+        internal static void DrawGlowItem(Rectangle rect, Graphics g, Color aColor)
         {
             using (GraphicsPath shinePath = CreateRoundRectangle(rect, 4))
             {
@@ -262,7 +262,7 @@ namespace CyroZa
         /// 2*radius square, so with radius 4 each corner arc sits in an 8x8 box. The rectangle
         /// should be at least 8 pixels in each dimension for the arcs not to overlap.
         /// </summary>
-        private GraphicsPath CreateRoundRectangle(Rectangle rectangle, int radius)
+        internal static GraphicsPath CreateRoundRectangle(Rectangle rectangle, int radius)
         {
             GraphicsPath gp = new GraphicsPath();
             int left = rectangle.Left;
@@ -286,7 +286,7 @@ namespace CyroZa
         /// Only the two top corners are rounded. The bottom edge is straight so the shine meets the
         /// body along a flat line.
         /// </summary>
-        private GraphicsPath CreateTopRoundRectangle(Rectangle rectangle, int radius)
+        internal static GraphicsPath CreateTopRoundRectangle(Rectangle rectangle, int radius)
         {
             GraphicsPath gp = new GraphicsPath();
             int left = rectangle.Left;
@@ -329,7 +329,7 @@ namespace CyroZa
         /// Ellipse larger than the rectangle and offset from it. For a 100x50 rectangle at the
         /// origin, the ellipse starts at (-35, -7.5) and measures 170 by 115.
         /// </summary>
-        private GraphicsPath CreateBottomRadialPath(Rectangle rectangle)
+        internal static GraphicsPath CreateBottomRadialPath(Rectangle rectangle)
         {
             GraphicsPath gp = new GraphicsPath();
             RectangleF radialRect = (RectangleF)rectangle;

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using CyroZa;
 
 namespace Parsifal.GUI
 {
@@ -238,7 +239,7 @@ namespace Parsifal.GUI
 
                 Rectangle lRect = new Rectangle(lBounds.X + 2, lBounds.Y + 1, lBounds.Width - 5, lBounds.Height - 3);
                 int lAlpha = (int)lItem.Opacity;
-                using (GraphicsPath lPath = CreateRoundRectangle(lRect, 4))
+                using (GraphicsPath lPath = dxPanel.CreateRoundRectangle(lRect, 4))
                 {
                     using (Brush lBrush = new SolidBrush(Color.FromArgb(lAlpha, lBack)))
                     {
@@ -266,7 +267,7 @@ namespace Parsifal.GUI
                 }
                 Rectangle lInnerRect = lRect;
                 lInnerRect.Inflate(-1, -1);
-                using (GraphicsPath lPathInner = CreateRoundRectangle(lInnerRect, 4))
+                using (GraphicsPath lPathInner = dxPanel.CreateRoundRectangle(lInnerRect, 4))
                 {
                     using (Pen lPen = new Pen(lInner))
                     {
@@ -481,10 +482,10 @@ namespace Parsifal.GUI
 
         private void DrawGlowItem(Rectangle rect, Graphics g, Color aColor)
         {
-            using (GraphicsPath shinePath = CreateRoundRectangle(rect, 4))
+            using (GraphicsPath shinePath = dxPanel.CreateRoundRectangle(rect, 4))
             {
                 g.SetClip(shinePath, CombineMode.Intersect);
-                using (GraphicsPath bottomPath = CreateBottomRadialPath(rect))
+                using (GraphicsPath bottomPath = dxPanel.CreateBottomRadialPath(rect))
                 {
                     using (PathGradientBrush bBrush = new PathGradientBrush(bottomPath))
                     {
@@ -496,39 +497,6 @@ namespace Parsifal.GUI
                 }
                 g.ResetClip();
             }
-        }
-
-        private GraphicsPath CreateRoundRectangle(Rectangle rectangle, int radius)
-        {
-            GraphicsPath gp = new GraphicsPath();
-            int left = rectangle.Left;
-            int top = rectangle.Top;
-            int width = rectangle.Width;
-            int height = rectangle.Height;
-            int diameter = radius << 1;
-            gp.AddArc(left, top, diameter, diameter, 180, 90);
-            gp.AddLine(left + radius, top, left + width - radius, top);
-            gp.AddArc(left + width - diameter, top, diameter, diameter, 270, 90);
-            gp.AddLine(left + width, top + radius, left + width, top + height - radius);
-            gp.AddArc(left + width - diameter, top + height - diameter, diameter, diameter, 0, 90);
-            gp.AddLine(left + width - radius, top + height, left + radius, top + height);
-            gp.AddArc(left, top + height - diameter, diameter, diameter, 90, 90);
-            gp.AddLine(left, top + height - radius, left, top + radius);
-            gp.CloseFigure();
-            return gp;
-        }
-
-        private GraphicsPath CreateBottomRadialPath(Rectangle rectangle)
-        {
-            GraphicsPath gp = new GraphicsPath();
-            RectangleF radialRect = (RectangleF)rectangle;
-            radialRect.X -= rectangle.Width * 0.35F;
-            radialRect.Y -= rectangle.Height * 0.15F;
-            radialRect.Width *= 1.7F;
-            radialRect.Height *= 2.3F;
-            gp.AddEllipse(radialRect);
-            gp.CloseFigure();
-            return gp;
         }
 
         #endregion
