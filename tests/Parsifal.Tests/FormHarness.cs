@@ -88,6 +88,18 @@ namespace Parsifal.Tests
         }
 
         /// <summary>
+        /// OnForm with the radio hub stand-in running, as the README's start command runs it
+        /// (Form1_Load asks it for the address shown in the URL label).
+        /// </summary>
+        public static void OnFormWithHub(string aMode, Action<Form1> aBody)
+        {
+            RadioHub.RadioHubServer lHub = new RadioHub.RadioHubServer();
+            lHub.Start(RadioHub.RadioHubServer.DEFAULT_PREFIX);
+            try { OnForm(aMode, aBody); }
+            finally { lHub.Stop(); }
+        }
+
+        /// <summary>
         /// Pumps the message loop until aDone holds or aMilliseconds pass; returns aDone().
         /// </summary>
         public static bool PumpUntil(Func<bool> aDone, int aMilliseconds = 5000)
