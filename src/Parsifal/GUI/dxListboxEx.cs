@@ -147,6 +147,8 @@ namespace Parsifal.GUI
             // without this style.
             this.SetStyle(ControlStyles.SupportsTransparentBackColor, true);
             this.DrawMode = DrawMode.OwnerDrawFixed;
+            // The list keeps the size the designer gives it (the credits panel takes that size).
+            this.IntegralHeight = false;
             SetItemHeight();
         }
 
