@@ -55,9 +55,11 @@ namespace torveRio
                 sock.BeginReceive(this.dataIn, 0, dataIn.Length, SocketFlags.None, new AsyncCallback(OnReceivedData), sock);
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw ex;
+                // Server non raggiungibile: il socket viene chiuso e il client resta non connesso.
+                this.isConnectedToServer = false;
+                ((Socket)iar.AsyncState).Close();
             }
         }
 
@@ -66,8 +68,9 @@ namespace torveRio
             iClient.Close();
         }
         /// <summary>
-        /// A zero-byte read means the peer closed the connection. No further receive is started in
-        /// that case and no event is raised.
+        /// A zero-byte read means the peer closed the connection, and a receive error that it was
+        /// reset or closed by Close(). No further receive is started in either case and no event is
+        /// raised: the socket is closed and the client is no longer connected.
         /// </summary>
         private void OnReceivedData(IAsyncResult iar)
         {
@@ -84,12 +87,15 @@ namespace torveRio
                     // dataIn buffer is therefore not overwritten while the handler runs.
                     remote.BeginReceive(this.dataIn, 0, dataIn.Length, SocketFlags.None, new AsyncCallback(OnReceivedData), remote);
                 }
+                else
+                {
+                    this.isConnectedToServer = false;
+                    remote.Close();
+                }
             }
-            catch (SocketException socex) {
-                throw socex;
-            }
-            catch (Exception ex) { 
-                throw ex;
+            catch (Exception) {
+                this.isConnectedToServer = false;
+                ((Socket)iar.AsyncState).Close();
             }
         }
         
@@ -112,7 +118,15 @@ namespace torveRio
         private void OnSentData(IAsyncResult iar)
         {
             Socket remote = (Socket)iar.AsyncState;
-            int sent = remote.EndSend(iar);
+            try
+            {
+                int sent = remote.EndSend(iar);
+            }
+            catch (Exception)
+            {
+                // Connessione interrotta: la ricezione in corso la chiude.
+                this.isConnectedToServer = false;
+            }
         }
 
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -203,6 +204,28 @@ namespace Parsifal.Tests
                     Assert.True(FormHarness.PumpUntil(delegate { return lBruno.Closed && lPeers.GetClientPlusFromNick("bruno") == null; }));
                 }
             });
+        }
+
+        [Fact]
+        public void PeerClient_AConnectionResetByTheServerLeavesTheClientNotConnected()
+        {
+            TcpListener lListener = new TcpListener(IPAddress.Loopback, 0);
+            lListener.Start();
+            try
+            {
+                dxTCPClient lClient = new dxTCPClient();
+                lClient.Initialize_socket("127.0.0.1", ((IPEndPoint)lListener.LocalEndpoint).Port);
+                using (Socket lServer = lListener.AcceptSocket())
+                {
+                    Assert.True(SpinWait.SpinUntil(delegate { return FormHarness.Field<bool>(lClient, "isConnectedToServer"); }, 5000));
+                    lServer.LingerState = new LingerOption(true, 0);
+                }
+                Assert.True(SpinWait.SpinUntil(delegate { return !FormHarness.Field<bool>(lClient, "isConnectedToServer"); }, 5000));
+            }
+            finally
+            {
+                lListener.Stop();
+            }
         }
         #endregion
 
