@@ -301,6 +301,7 @@ namespace Parsifal
 
                 iUt.LogEvent("Due", LogLevel.Error);
 
+                iManageSendData = new ManageSendDataServer(iUt);
                 iManagePlaylistServer = new ManagePlaylistServer(iManageEncoder, iUt, iManageSendData);
                 iManagePlaylistServer._OnChangeBroadServer += new ManagePlaylistServer.OnChangeBroadServer(iManagePlaylistServer__OnChangeBroadServer);
                 iManagePlaylistServer._OnActivatedSong += new ManagePlaylistServer.OnActivateSong(iManagePlaylistServer__OnActivatedSong);
@@ -323,7 +324,6 @@ namespace Parsifal
                 try
                 {
                     iPServer = new protocolParserServer(iUt);
-                    iManageSendData = new ManageSendDataServer(iUt);
                     iPClient = new protocolParserClient(iUt);
                     iManageSendDataClient = new ManageSendDataClient(iUt);
                     iManageClientEvent = new ManageParserClientEvent(iPClient, iManageSendDataClient, iUt);
