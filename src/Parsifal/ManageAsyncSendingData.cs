@@ -60,9 +60,9 @@ namespace Parsifal
             {
             
             
-                // This exception is thrown on the callback thread, so SendData's caller never sees
-                // it, and the original error is lost.
-                throw new Exception();            
+                // This runs on the callback thread, where SendData's caller cannot see an
+                // exception and a thrown one would end the program, so the error is logged.
+                iUtility.LogEvent("MANAGE ASYNC SENDING DATA :: invio non riuscito : " + ex.Message, NLog.LogLevel.Error);
             
             }// end catch
 

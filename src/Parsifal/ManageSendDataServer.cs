@@ -407,12 +407,14 @@ namespace Parsifal
         {
             try
             {
-                // Unlike the other broadcast methods there is no null check, so a null slot in the
-                // array fails the whole broadcast. The first failing socket aborts the loop, and
-                // sockets after it get no CONNECT_TO.
+                // As in the other broadcast methods null slots are skipped. The first failing
+                // socket aborts the loop, and sockets after it get no CONNECT_TO.
                 for (int i = 0; i < remote.Length; i++)
                 {
-                    SendConnectTo(address, remote[i]);
+                    if (remote[i] != null)
+                    {
+                        SendConnectTo(address, remote[i]);
+                    }
                 } 
 
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -178,6 +179,36 @@ namespace Parsifal.Tests
                     Assert.DoesNotContain("PLAYLIST_ITEM_ADD{##}", lAnna.Text);
                     Assert.DoesNotContain("PLAYLIST_ITEM_REM{##}", lAnna.Text);
                 }
+            });
+        }
+
+        [Fact]
+        public void SendDataServer_SkipsANullSlotAndLogsASendThatFailsOnThePeersSide()
+        {
+            WithServer(delegate (Form1 aForm)
+            {
+                ManageSendDataServer lSender = FormHarness.Field<ManageSendDataServer>(aForm, "iManageSendData");
+                using (Peer lAnna = Joined("anna"))
+                {
+                    Socket lAnnaSocket = FormHarness.Field<ClientPlusCollection>(aForm, "iClientPlusCollection").GetClientPlusFromNick("anna").Socket;
+                    lSender._SendAllConnectTo(new Socket[] { null, lAnnaSocket }, "10.0.0.9");
+                    Assert.True(lAnna.WaitFor("CONNECT_TO{##}10.0.0.9##"), lAnna.Text);
+                }
+
+                // A peer that reset its connection: the send starts, then fails on the pool thread.
+                TcpListener lListener = new TcpListener(IPAddress.Loopback, 0);
+                lListener.Start();
+                TcpClient lGone = new TcpClient();
+                lGone.Connect(IPAddress.Loopback, ((IPEndPoint)lListener.LocalEndpoint).Port);
+                Socket lRemote = lListener.AcceptSocket();
+                lListener.Stop();
+                lGone.LingerState = new LingerOption(true, 0);
+                lGone.Close();
+                Thread.Sleep(200);
+                int lLog = FormHarness.LogText().Length;
+                lSender.SendWelcomeMessage("ciao", lRemote);
+                Assert.True(FormHarness.PumpUntil(delegate { return FormHarness.LogText().Substring(lLog).Contains("MANAGE ASYNC SENDING DATA :: invio non riuscito"); }));
+                lRemote.Close();
             });
         }
 
