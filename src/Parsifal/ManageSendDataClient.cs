@@ -154,9 +154,10 @@ namespace Parsifal
                 string comandString = eWordCodeForProtocol.mPlaylistItemAdd + "{##}";
                 byte[] msg;
                 // The field order Artist/Song/Duration/NickServer must match
-                // getPlaylistInfoFromStream. A "/" inside Artist, Song or Duration shifts every
-                // later field on the receiving side.
-                comandString =   comandString + aItem.Artist + "/" + aItem.Song+"/" +aItem.Duration+"/" +aItem.NickServer+ "##";
+                // getPlaylistInfoFromStream. A "/" inside Artist or Song goes out as the look-alike
+                // division slash U+2215, which the receiver does not split on, so no later field is
+                // shifted.
+                comandString =   comandString + (aItem.Artist ?? "").Replace("/", "\u2215") + "/" + (aItem.Song ?? "").Replace("/", "\u2215")+"/" +aItem.Duration+"/" +aItem.NickServer+ "##";
                 msg = iUtility.ConvertStringToBye(comandString);
                 remote.Send(msg);
                 // This log call passes no level, unlike the others in this class, so the level
@@ -182,7 +183,7 @@ namespace Parsifal
                 byte[] msg;
                 // Uses the same four-field layout as the add frame, so the receiver parses both
                 // with one routine.
-                comandString = comandString + aItem.Artist + "/" + aItem.Song + "/" + aItem.Duration +"/"+aItem.NickServer+ "##";
+                comandString = comandString + (aItem.Artist ?? "").Replace("/", "\u2215") + "/" + (aItem.Song ?? "").Replace("/", "\u2215") + "/" + aItem.Duration +"/"+aItem.NickServer+ "##";
                 msg = iUtility.ConvertStringToBye(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPLaylistItemRem : dati  " + comandString, NLog.LogLevel.Info);

@@ -183,6 +183,58 @@ namespace Parsifal.Tests
         }
 
         [Fact]
+        public void SlashInArtistOrSong_TheOtherFieldsAndTheItemStayWholeBetweenPeers()
+        {
+            WithServer(delegate (Form1 aForm)
+            {
+                dxListboxEx lList = FormHarness.Field<dxListboxEx>(aForm, "dxListboxEx1");
+                AddRow(aForm, "AC/DC", "Highway");
+                protocolParserClient lParser = FormHarness.Field<protocolParserClient>(aForm, "iPClient");
+                ManageSendDataClient lSender = FormHarness.Field<ManageSendDataClient>(aForm, "iManageSendDataClient");
+                ManageParserClientEvent lEvents = FormHarness.Field<ManageParserClientEvent>(aForm, "iManageClientEvent");
+                PlaylistItem lGot = null;
+                Socket lServer = null;
+                lParser._OnWelcomeNick += delegate (Socket aRemote, string aMsg, eProtocolClientEvent aRes) { lServer = aRemote; };
+                lParser._OnPlaylistItem += delegate (PlaylistItem aItem, Socket aRemote, eProtocolClientEvent aRes) { lGot = aItem; };
+
+                dxTCPClient lClient = new dxTCPClient();
+                lClient._OnReceivedDataEvent += delegate (Socket aRemote, string aData) { lEvents.SendDataToParserClient(aData, aRemote); };
+                lClient.Initialize_socket("127.0.0.1", dxTCPServer.SERVER_PORT);
+                try
+                {
+                    Assert.True(FormHarness.PumpUntil(delegate { return lServer != null; }));
+                    lSender.SendNickSend(lServer, "bruno", "127.0.0.1");
+                    Assert.True(FormHarness.PumpUntil(delegate { return lGot != null; }));
+                    Assert.Equal("AC\u2215DC|Highway|3.00 min|local", lGot.Artist + "|" + lGot.Song + "|" + lGot.Duration + "|" + lGot.NickServer);
+
+                    // Two songs of one artist from the peer: each keeps its own row, and removing
+                    // the second removes that one.
+                    PlaylistItem[] lItems = new PlaylistItem[2];
+                    string[] lSongs = { "Thunderstruck", "Back In Black" };
+                    for (int i = 0; i < 2; i++)
+                    {
+                        lItems[i] = new PlaylistItem();
+                        lItems[i].Artist = "AC/DC";
+                        lItems[i].Song = lSongs[i];
+                        lItems[i].Duration = "4.00 min";
+                        lItems[i].NickServer = "bruno";
+                        lSender.SendPlaylistItemAdd(lServer, lItems[i]);
+                        Assert.True(FormHarness.PumpUntil(delegate { return lList.Items.Count == i + 2; }));
+                    }
+                    dxListBoxItem lRow = (dxListBoxItem)lList.Items[1];
+                    Assert.Equal("Thunderstruck / in streaming da bruno", lRow.FirstText + " / " + lRow.ThirdText);
+                    lSender.SendPLaylistItemRem(lServer, lItems[1]);
+                    Assert.True(FormHarness.PumpUntil(delegate { return lList.Items.Count == 2; }));
+                    Assert.Equal("Highway Thunderstruck", ((dxListBoxItem)lList.Items[0]).FirstText + " " + ((dxListBoxItem)lList.Items[1]).FirstText);
+                }
+                finally
+                {
+                    lClient.Close();
+                }
+            });
+        }
+
+        [Fact]
         public void SendDataServer_SkipsANullSlotAndLogsASendThatFailsOnThePeersSide()
         {
             WithServer(delegate (Form1 aForm)
