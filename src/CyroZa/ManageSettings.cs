@@ -164,8 +164,12 @@ namespace CyroZa
                     for (int iCounter = 0; iCounter < aStringFind.Length; iCounter++)
                     {
                         String key = aStringFind[iCounter];
-                        // Every listed key must be in the table, or the indexer returns null and
-                        // ToString throws.
+                        // A listed key the file lacks was never loaded. It is left out, so every
+                        // line that was loaded is written back to the file emptied above.
+                        if (!iHashValue.ContainsKey(key))
+                        {
+                            continue;
+                        }
                         String value = key + ":" + iHashValue[key].ToString();
                         iFileWriter.WriteLine(value);
                     }

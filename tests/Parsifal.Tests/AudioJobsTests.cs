@@ -178,6 +178,28 @@ namespace Parsifal.Tests
 
         #region Rules
         /// <summary>
+        /// WriteSettings with a listed key the file lacks keeps the file's lines.
+        /// </summary>
+        [Fact]
+        public void WriteSettingsWithAListedKeyTheFileLacksKeepsTheFile()
+        {
+            Dictionary<string, string> lSaved = SettingsFile();
+            string[] lKeys = ManageSettings.Instance.ParamsFinded;
+            List<string> lMore = new List<string>(lKeys);
+            lMore.Insert(0, "V_P_BALANCE");
+            ManageSettings.Instance.ParamsFinded = lMore.ToArray();
+            try
+            {
+                ManageSettings.Instance.WriteSettings();
+            }
+            finally
+            {
+                ManageSettings.Instance.ParamsFinded = lKeys;
+            }
+            Assert.Equal(lSaved, SettingsFile());
+        }
+
+        /// <summary>
         /// A fade ends at the live values (in) and the music values (out), also with no fade time,
         /// and a fade turned round halfway ends where the last call sends it.
         /// </summary>
