@@ -145,6 +145,10 @@ namespace CyroZa
             }
             catch (Exception e)
             {
+                if (iFile != null)
+                {
+                    iFile.Close();
+                }
                 throw e;
             }
         }
@@ -179,6 +183,10 @@ namespace CyroZa
                 }
                 catch (Exception e)
                 {
+                    if (iFileWriter != null)
+                    {
+                        iFileWriter.Close();
+                    }
                     throw e;
                 }
         
