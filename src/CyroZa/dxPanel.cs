@@ -474,7 +474,11 @@ namespace CyroZa
                     stube = text.Substring(temp,indexFine-temp);
                 }
                 else
+                {
+                    // The whole text is shown unformatted instead, so parsing ends here.
                     SetNoFormattedText();
+                    break;
+                }
                 // The tag value is used both for the font and as the emSize passed to AddString.
                 // It must be a plain integer, and Convert.ToInt32 throws on anything else.
                 int fontSizeInt = Convert.ToInt32(stube);
@@ -483,7 +487,7 @@ namespace CyroZa
                 aPoint.Y += verticalPosition;
                 aPoint.X = horizontalLoc;
                 // The colour tag is searched for from the size tag onward. If none is left, the
-                // panel's ForeColor name is used.
+                // panel's ForeColor name is used and parsing goes on after the size tag.
                 temp = text.IndexOf("<c:",temp);
                 string colorString;
                 int indexFineCol;
@@ -495,7 +499,10 @@ namespace CyroZa
                     temp = indexFineCol+1;
                 }
                 else
+                {
                     colorString = ForeColor.Name;
+                    temp = indexFine + 1;
+                }
 
                 GRAPH_PLUS temp_gr;
                 temp_gr = new GRAPH_PLUS();

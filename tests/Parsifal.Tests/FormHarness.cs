@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -163,6 +164,20 @@ namespace Parsifal.Tests
                 }
             };
             lTimer.Start();
+        }
+
+        /// <summary>
+        /// What aControl's OnPaint draws on a white bitmap of its size.
+        /// </summary>
+        public static Bitmap Paint(Control aControl)
+        {
+            Bitmap lBitmap = new Bitmap(aControl.Width, aControl.Height);
+            using (Graphics lGraphics = Graphics.FromImage(lBitmap))
+            {
+                lGraphics.Clear(Color.White);
+                Call(aControl, "OnPaint", new PaintEventArgs(lGraphics, aControl.ClientRectangle));
+            }
+            return lBitmap;
         }
 
         public static void Click(Form1 aForm, string aMethod)

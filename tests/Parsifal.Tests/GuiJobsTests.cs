@@ -211,6 +211,35 @@ namespace Parsifal.Tests
         }
         #endregion
 
+        #region Rules of the credits panel
+        /// <summary>
+        /// A line whose size tag has no colour tag, and a text whose size tag is never closed (shown
+        /// whole), are drawn in the panel's ForeColor.
+        /// </summary>
+        [Fact]
+        public void CreditsTextWithoutAColourTagOrWithAnOpenSizeTagIsDrawnInForeColor()
+        {
+            FormHarness.OnForm("SOUNDCARD", delegate (Form1 aForm)
+            {
+                CyroZa.dxPanel lPanel = FormHarness.Field<CyroZa.dxPanel>(aForm, "dxPanel1");
+                FormHarness.Click(aForm, "button6_Click_2");
+                Assert.True(FormHarness.PumpUntil(delegate { return FormHarness.Field<Label>(aForm, "lblCrd1").Visible; }));
+                lPanel.ForeColor = Color.Blue;
+                foreach (string lText in new[] { "Uno<h20><c:Red>Due<h20>", "Uno<h20" })
+                {
+                    lPanel.Text = lText;
+                    lPanel.ParseText();
+                    Bitmap lPainted = FormHarness.Paint(lPanel);
+                    bool lBlue = false;
+                    for (int x = 0; x < lPainted.Width; x++)
+                        for (int y = 0; y < lPainted.Height; y++)
+                            lBlue |= lPainted.GetPixel(x, y).B > 200 && lPainted.GetPixel(x, y).R < 100;
+                    Assert.True(lBlue, lText);
+                }
+            });
+        }
+        #endregion
+
         #region Rules of the playlist list
         [Fact]
         public void DropLandsBeforeTheRowUnderItsUpperHalfAndAfterTheLastRowIsMinusOne()
