@@ -594,9 +594,9 @@ namespace CyroZa
         }
 
         /// <summary>
-        /// Every tick moves all three current opacities by mStepAniOpacity toward their targets.
-        /// The animation ends only when all three have reached their targets on the same tick, that
-        /// is when stopConditions is 3.
+        /// Every tick moves all three current opacities by mStepAniOpacity toward their targets,
+        /// stopping at them. The animation ends only when all three have reached their targets on
+        /// the same tick, that is when stopConditions is 3.
         /// </summary>
         private void mTimerAni_Tick(object sender, EventArgs e)
         {
@@ -606,25 +606,24 @@ namespace CyroZa
                     {
                         bool stopTimer = false;
                         int stopConditions = 0;
-                        // The check is "below target" and not "equal", so a target that is not a
-                        // multiple of the step is overshot. For example, with a target of 95 and a
-                        // step of 10, the value stops at 100.
+                        // Each value climbs by the step but never past its target. For example, with
+                        // a target of 95 and a step of 10, the value stops at 95.
                         if (mTempShineOpacity < mShineOpacity)
-                            mTempShineOpacity += mStepAniOpacity;
+                            mTempShineOpacity = Math.Min(mTempShineOpacity + mStepAniOpacity, mShineOpacity);
                         else
                         {
                             stopTimer = true;
                             stopConditions++;
                         }
                         if (mTempTextEndOpacity < mTextEndOpacity)
-                            mTempTextEndOpacity += mStepAniOpacity;
+                            mTempTextEndOpacity = Math.Min(mTempTextEndOpacity + mStepAniOpacity, mTextEndOpacity);
                         else
                         {
                             stopTimer = true;
                             stopConditions++;
                         }
                         if (this.mTempBackGroundOpacity < mBackGroundOpacity)
-                            this.mTempBackGroundOpacity += mStepAniOpacity;
+                            this.mTempBackGroundOpacity = Math.Min(this.mTempBackGroundOpacity + mStepAniOpacity, mBackGroundOpacity);
                         else
                         {
                             stopTimer = true;
@@ -648,11 +647,10 @@ namespace CyroZa
                     {
                         bool stopTimer = false;
                         int stopConditions = 0;
-                        // On the way down a value can go negative. For example, a start of 95 with
-                        // a step of 10 ends at -5, and OnPaint would then pass that to
-                        // Color.FromArgb.
+                        // On the way down each value stops at 0. For example, a start of 95 with a
+                        // step of 10 ends at 0, not -5, which OnPaint would pass to Color.FromArgb.
                         if (mTempShineOpacity > 0)
-                            mTempShineOpacity -= mStepAniOpacity;
+                            mTempShineOpacity = Math.Max(mTempShineOpacity - mStepAniOpacity, 0);
                         else
                         {
                             stopTimer = true;
@@ -660,7 +658,7 @@ namespace CyroZa
                         }
                         //hide the text with the opacity
                         if (mTempTextEndOpacity > 0)
-                            mTempTextEndOpacity -= mStepAniOpacity;
+                            mTempTextEndOpacity = Math.Max(mTempTextEndOpacity - mStepAniOpacity, 0);
                         else
                         {
                             stopTimer = true;
@@ -668,7 +666,7 @@ namespace CyroZa
                         }
                         if (this.mTempBackGroundOpacity > 0)
                         {
-                            this.mTempBackGroundOpacity -= mStepAniOpacity;
+                            this.mTempBackGroundOpacity = Math.Max(this.mTempBackGroundOpacity - mStepAniOpacity, 0);
                             this.Invalidate(mRectContent);
                         }
                         else
@@ -677,8 +675,8 @@ namespace CyroZa
                             stopConditions++;
                         }
 
-                        // All three values must be 0 or below before the panel is hidden and the
-                        // after-click action runs.
+                        // All three values must be 0 before the panel is hidden and the after-click
+                        // action runs.
                         if (!stopTimer || stopConditions < 3)
                             this.Invalidate(this.ClientRectangle);
                         else

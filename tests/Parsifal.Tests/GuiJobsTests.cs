@@ -238,6 +238,28 @@ namespace Parsifal.Tests
                 }
             });
         }
+
+        /// <summary>
+        /// An opacity that is no multiple of the fade step (255) is reached, not passed, on the way
+        /// in and on the way out.
+        /// </summary>
+        [Fact]
+        public void CreditsWithBackGroundOpacity255FadeInAndOut()
+        {
+            FormHarness.OnForm("SOUNDCARD", delegate (Form1 aForm)
+            {
+                CyroZa.dxPanel lPanel = FormHarness.Field<CyroZa.dxPanel>(aForm, "dxPanel1");
+                Label lCredit = FormHarness.Field<Label>(aForm, "lblCrd1");
+                lPanel.BackGroundOpacity = 255;
+
+                FormHarness.Click(aForm, "button6_Click_2");
+                Assert.True(FormHarness.PumpUntil(delegate { return lCredit.Visible; }));
+                FormHarness.Paint(lPanel);
+                FormHarness.Click(aForm, "button8_Click");
+                Assert.True(FormHarness.PumpUntil(delegate { return !lPanel.Visible; }));
+                FormHarness.Paint(lPanel);
+            });
+        }
         #endregion
 
         #region Rules of the playlist list
