@@ -87,8 +87,9 @@ namespace CyroZa
 
         /// <summary>
         /// Called again on every size change so the rounded paths match the new client area. It
-        /// also creates a new timer and new pens each time and clears the parsed text list, so
-        /// ParseText must run after any resize for text to show.
+        /// also makes new pens each time, disposing the old pens and paths, and clears the parsed
+        /// text list, so ParseText must run after any resize for text to show. The timer is made
+        /// once, so an animation running through a resize goes on.
         /// </summary>
         private void InitializeComponent()
         {
@@ -103,6 +104,14 @@ namespace CyroZa
             this.Invalidate(mRectContent);
             mRectContent.Inflate(-2, -2);
 
+            if (mPath != null)
+            {
+                mPath.Dispose();
+                mPathInner.Dispose();
+                mPenBorder.Dispose();
+                mPenBack.Dispose();
+                mPenInner.Dispose();
+            }
             mPath = CreateRoundRectangle(mRectContent, 4);
             mPenBorder = new Pen(mBorderOuter);
             mPenBack = new Pen(mBackGround);
@@ -112,10 +121,13 @@ namespace CyroZa
             mPenInner = new Pen(mBorderInner);
 
             //Timer Details
-            mTimerAni = new Timer();
-            mTimerAni.Enabled = false;
-            mTimerAni.Interval = mIntervalTimer;
-            mTimerAni.Tick += new EventHandler(mTimerAni_Tick);
+            if (mTimerAni == null)
+            {
+                mTimerAni = new Timer();
+                mTimerAni.Enabled = false;
+                mTimerAni.Interval = mIntervalTimer;
+                mTimerAni.Tick += new EventHandler(mTimerAni_Tick);
+            }
         }
         
         /// <summary>

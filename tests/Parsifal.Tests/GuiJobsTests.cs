@@ -260,6 +260,26 @@ namespace Parsifal.Tests
                 FormHarness.Paint(lPanel);
             });
         }
+
+        /// <summary>
+        /// A resize during the fade-in does not leave a second timer running: the fade ends once.
+        /// </summary>
+        [Fact]
+        public void CreditsResizedWhileFadingInEndTheirFadeOnce()
+        {
+            FormHarness.OnForm("SOUNDCARD", delegate (Form1 aForm)
+            {
+                CyroZa.dxPanel lPanel = FormHarness.Field<CyroZa.dxPanel>(aForm, "dxPanel1");
+                int lEnded = 0;
+                lPanel._OnEndOpenAnimation += delegate { lEnded++; };
+
+                FormHarness.Click(aForm, "button6_Click_2");
+                lPanel.Size = new Size(lPanel.Width, lPanel.Height - 1);
+                Assert.True(FormHarness.PumpUntil(delegate { return lEnded > 0; }));
+                FormHarness.Pump(300);
+                Assert.Equal(1, lEnded);
+            });
+        }
         #endregion
 
         #region Rules of the playlist list
