@@ -97,6 +97,11 @@ namespace CyroZa
             this.SetStyle(System.Windows.Forms.ControlStyles.UserPaint, true);
             this.SetStyle(System.Windows.Forms.ControlStyles.OptimizedDoubleBuffer, true);
             this.SetStyle(System.Windows.Forms.ControlStyles.AllPaintingInWmPaint, true);
+            if (iGrPathList != null)
+            {
+                foreach (GRAPH_PLUS lOld in iGrPathList)
+                    lOld.graph.Dispose();
+            }
             iGrPathList = new List<GRAPH_PLUS>();
             
             //calcolo il rettangolo in cui disegnare per avere una piccolo margine
@@ -464,7 +469,9 @@ namespace CyroZa
         /// </summary>
         public void ParseText()
         {      
-            // Old paths are dropped so that parsing twice does not duplicate lines.
+            // Old paths are disposed and dropped so that parsing twice does not duplicate lines.
+            foreach (GRAPH_PLUS lOld in iGrPathList)
+                lOld.graph.Dispose();
             iGrPathList.Clear(); 
             // utility variable
             string text = mText;
@@ -498,12 +505,13 @@ namespace CyroZa
                 PointF aPoint = PointAlignForText(orig_text, fontUsed);
                 aPoint.Y += verticalPosition;
                 aPoint.X = horizontalLoc;
-                // The colour tag is searched for from the size tag onward. If none is left, the
-                // panel's ForeColor name is used and parsing goes on after the size tag.
+                // The colour tag is searched for from the size tag onward. If none is left, or it
+                // is never closed, the panel's ForeColor name is used and parsing goes on after
+                // the size tag.
                 temp = text.IndexOf("<c:",temp);
                 string colorString;
                 int indexFineCol;
-                if (temp != -1)
+                if (temp != -1 && text.IndexOf(">", temp) != -1)
                 {
                     temp = temp + 3;
                     indexFineCol = text.IndexOf(">", temp);
@@ -522,6 +530,8 @@ namespace CyroZa
                 // The path is built from the font family and size alone, and style 0 means
                 // regular.
                 tempPath.AddString(orig_text, fontUsed.FontFamily,0,fontSizeInt , aPoint, StringFormat.GenericDefault);
+                fontUsed.Dispose();
+                fontUsed.FontFamily.Dispose();
 
                 temp_gr.graph = tempPath;
                 temp_gr.color = colorString;
@@ -574,7 +584,9 @@ namespace CyroZa
                     if (bmp.GetPixel(x, 0).R != 0xff)
                         break;
                 }
+                g.Dispose();
             }
+            bmp.Dispose();
             return width;
         }
 
@@ -646,12 +658,12 @@ namespace CyroZa
                         else
                         {
 
-                            // The end-open event is raised before the timer stops, so a handler
-                            // that starts a new animation has its timer stopped right after.
-                            EndedOpenAnimation();
-
+                            // The timer stops before the end-open event is raised, so a handler
+                            // that starts a new animation keeps its timer running.
                             mTimerAni.Stop();
                             mTimerAni.Enabled = false;
+
+                            EndedOpenAnimation();
                         }
                     }
                     break;
