@@ -430,7 +430,6 @@ namespace CyroZa
             {
                 mGraphics.FillPath(mGradientPath, gPathCircleCircleInBorder);
             }
-            mGraphics.FillPath(mPenGradient.Brush, gPathCircleCircleInBorder);
 
             Rectangle r = r3;
             SizeF size = mGraphics.MeasureString(this.Text, this.Font);

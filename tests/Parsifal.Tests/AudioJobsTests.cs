@@ -200,6 +200,26 @@ namespace Parsifal.Tests
         }
 
         /// <summary>
+        /// The Live button's gradient is drawn once, at its opacity (150 of 255 over the white of
+        /// its transparent back colour), and not at all when UseLinearGradientBrush is off.
+        /// </summary>
+        [Fact]
+        public void LiveButtonDrawsItsGradientOnceAndNoneWhenTurnedOff()
+        {
+            FormHarness.OnForm("SOUNDCARD", delegate (Form1 aForm)
+            {
+                dxButtonEx lLive = FormHarness.Field<dxButtonEx>(aForm, "dxButtonEx1");
+                lLive.FirstColorGradientBrush = System.Drawing.Color.Blue;
+                lLive.LastColorGradientBrush = System.Drawing.Color.Blue;
+                // Below the caption and the shine.
+                int lX = lLive.Height / 2, lY = lLive.Height * 5 / 6;
+
+                Assert.InRange(FormHarness.Paint(lLive).GetPixel(lX, lY).R, 100, 110);
+                lLive.UseLinearGradientBrush = false;
+                Assert.Equal(System.Drawing.Color.White.ToArgb(), FormHarness.Paint(lLive).GetPixel(lX, lY).ToArgb());
+            });
+        }
+        /// <summary>
         /// A fade ends at the live values (in) and the music values (out), also with no fade time,
         /// and a fade turned round halfway ends where the last call sends it.
         /// </summary>
