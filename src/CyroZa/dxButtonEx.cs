@@ -120,6 +120,7 @@ namespace CyroZa
                 mColorBorderOuter = value;
                 // The pen is replaced here, but the next invalidation rebuilds it from the same
                 // colour anyway.
+                if (mPenOut != null) { mPenOut.Dispose(); }
                 mPenOut = new Pen(mColorBorderOuter, 1f);
                 this.Invalidate();
             }
@@ -133,6 +134,7 @@ namespace CyroZa
             set
             {
                 mColorBorderInner = value;
+                if (mPenIn != null) { mPenIn.Dispose(); }
                 mPenIn = new Pen(mColorBorderInner, 1f);
                 this.Invalidate();
             }
@@ -217,11 +219,24 @@ namespace CyroZa
         /// <summary>
         /// Builds the drawing geometry from the client height only, so the circle stays round
         /// whatever the width. With a height of 40, r2 is at (2,2) with a size of 35 (outer
-        /// border), and r3 is at (3,3) with a size of 33 (inner border and fill).
+        /// border), and r3 is at (3,3) with a size of 33 (inner border and fill). The paths, pens
+        /// and brushes of the previous build are disposed first.
         /// </summary>
         private void InitializeComponent()
         {
             System.Drawing.Rectangle rect = this.ClientRectangle;
+
+            if (gPathCircleCircleOutBorder != null)
+            {
+                gPathCircleCircleOutBorder.Dispose();
+                mPenOut.Dispose();
+                gPathCircleCircleInBorder.Dispose();
+                mPenIn.Dispose();
+                mGradientPath.Dispose();
+                mPenGradient.Dispose();
+                gPathShine.Dispose();
+                lBrush.Dispose();
+            }
 
             #region Draw CircleButton
 
@@ -436,7 +451,10 @@ namespace CyroZa
             // Centres the measured text inside r3, then shifts it 4 pixels to the right.
             RectangleF rect = new RectangleF(r.Width / 2 - size.Width / 2 + 4, r.Height / 2 - size.Height / 2, size.Width, size.Height);
 
-            mGraphics.DrawString(this.Text, this.Font, new Pen(this.ForeColor).Brush, rect);
+            using (Brush pT = new SolidBrush(this.ForeColor))
+            {
+                mGraphics.DrawString(this.Text, this.Font, pT, rect);
+            }
 
             mGraphics.FillPath(lBrush, gPathShine);
             // Puts back the caller's smoothing mode so the anti-aliasing does not carry over to
