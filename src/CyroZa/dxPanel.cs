@@ -87,8 +87,9 @@ namespace CyroZa
 
         /// <summary>
         /// Called again on every size change so the rounded paths match the new client area. It
-        /// also creates a new timer and new pens each time and clears the parsed text list, so
-        /// ParseText must run after any resize for text to show.
+        /// also makes new pens each time, disposing the old pens and paths, and clears the parsed
+        /// text list, so ParseText must run after any resize for text to show. The timer is made
+        /// once, so an animation running through a resize goes on.
         /// </summary>
         private void InitializeComponent()
         {
@@ -96,6 +97,11 @@ namespace CyroZa
             this.SetStyle(System.Windows.Forms.ControlStyles.UserPaint, true);
             this.SetStyle(System.Windows.Forms.ControlStyles.OptimizedDoubleBuffer, true);
             this.SetStyle(System.Windows.Forms.ControlStyles.AllPaintingInWmPaint, true);
+            if (iGrPathList != null)
+            {
+                foreach (GRAPH_PLUS lOld in iGrPathList)
+                    lOld.graph.Dispose();
+            }
             iGrPathList = new List<GRAPH_PLUS>();
             
             //calcolo il rettangolo in cui disegnare per avere una piccolo margine
@@ -103,6 +109,14 @@ namespace CyroZa
             this.Invalidate(mRectContent);
             mRectContent.Inflate(-2, -2);
 
+            if (mPath != null)
+            {
+                mPath.Dispose();
+                mPathInner.Dispose();
+                mPenBorder.Dispose();
+                mPenBack.Dispose();
+                mPenInner.Dispose();
+            }
             mPath = CreateRoundRectangle(mRectContent, 4);
             mPenBorder = new Pen(mBorderOuter);
             mPenBack = new Pen(mBackGround);
@@ -112,10 +126,13 @@ namespace CyroZa
             mPenInner = new Pen(mBorderInner);
 
             //Timer Details
-            mTimerAni = new Timer();
-            mTimerAni.Enabled = false;
-            mTimerAni.Interval = mIntervalTimer;
-            mTimerAni.Tick += new EventHandler(mTimerAni_Tick);
+            if (mTimerAni == null)
+            {
+                mTimerAni = new Timer();
+                mTimerAni.Enabled = false;
+                mTimerAni.Interval = mIntervalTimer;
+                mTimerAni.Tick += new EventHandler(mTimerAni_Tick);
+            }
         }
         
         /// <summary>
@@ -452,7 +469,9 @@ namespace CyroZa
         /// </summary>
         public void ParseText()
         {      
-            // Old paths are dropped so that parsing twice does not duplicate lines.
+            // Old paths are disposed and dropped so that parsing twice does not duplicate lines.
+            foreach (GRAPH_PLUS lOld in iGrPathList)
+                lOld.graph.Dispose();
             iGrPathList.Clear(); 
             // utility variable
             string text = mText;
@@ -474,7 +493,11 @@ namespace CyroZa
                     stube = text.Substring(temp,indexFine-temp);
                 }
                 else
+                {
+                    // The whole text is shown unformatted instead, so parsing ends here.
                     SetNoFormattedText();
+                    break;
+                }
                 // The tag value is used both for the font and as the emSize passed to AddString.
                 // It must be a plain integer, and Convert.ToInt32 throws on anything else.
                 int fontSizeInt = Convert.ToInt32(stube);
@@ -482,12 +505,13 @@ namespace CyroZa
                 PointF aPoint = PointAlignForText(orig_text, fontUsed);
                 aPoint.Y += verticalPosition;
                 aPoint.X = horizontalLoc;
-                // The colour tag is searched for from the size tag onward. If none is left, the
-                // panel's ForeColor name is used.
+                // The colour tag is searched for from the size tag onward. If none is left, or it
+                // is never closed, the panel's ForeColor name is used and parsing goes on after
+                // the size tag.
                 temp = text.IndexOf("<c:",temp);
                 string colorString;
                 int indexFineCol;
-                if (temp != -1)
+                if (temp != -1 && text.IndexOf(">", temp) != -1)
                 {
                     temp = temp + 3;
                     indexFineCol = text.IndexOf(">", temp);
@@ -495,7 +519,10 @@ namespace CyroZa
                     temp = indexFineCol+1;
                 }
                 else
+                {
                     colorString = ForeColor.Name;
+                    temp = indexFine + 1;
+                }
 
                 GRAPH_PLUS temp_gr;
                 temp_gr = new GRAPH_PLUS();
@@ -503,6 +530,8 @@ namespace CyroZa
                 // The path is built from the font family and size alone, and style 0 means
                 // regular.
                 tempPath.AddString(orig_text, fontUsed.FontFamily,0,fontSizeInt , aPoint, StringFormat.GenericDefault);
+                fontUsed.Dispose();
+                fontUsed.FontFamily.Dispose();
 
                 temp_gr.graph = tempPath;
                 temp_gr.color = colorString;
@@ -555,7 +584,9 @@ namespace CyroZa
                     if (bmp.GetPixel(x, 0).R != 0xff)
                         break;
                 }
+                g.Dispose();
             }
+            bmp.Dispose();
             return width;
         }
 
@@ -587,9 +618,9 @@ namespace CyroZa
         }
 
         /// <summary>
-        /// Every tick moves all three current opacities by mStepAniOpacity toward their targets.
-        /// The animation ends only when all three have reached their targets on the same tick, that
-        /// is when stopConditions is 3.
+        /// Every tick moves all three current opacities by mStepAniOpacity toward their targets,
+        /// stopping at them. The animation ends only when all three have reached their targets on
+        /// the same tick, that is when stopConditions is 3.
         /// </summary>
         private void mTimerAni_Tick(object sender, EventArgs e)
         {
@@ -599,25 +630,24 @@ namespace CyroZa
                     {
                         bool stopTimer = false;
                         int stopConditions = 0;
-                        // The check is "below target" and not "equal", so a target that is not a
-                        // multiple of the step is overshot. For example, with a target of 95 and a
-                        // step of 10, the value stops at 100.
+                        // Each value climbs by the step but never past its target. For example, with
+                        // a target of 95 and a step of 10, the value stops at 95.
                         if (mTempShineOpacity < mShineOpacity)
-                            mTempShineOpacity += mStepAniOpacity;
+                            mTempShineOpacity = Math.Min(mTempShineOpacity + mStepAniOpacity, mShineOpacity);
                         else
                         {
                             stopTimer = true;
                             stopConditions++;
                         }
                         if (mTempTextEndOpacity < mTextEndOpacity)
-                            mTempTextEndOpacity += mStepAniOpacity;
+                            mTempTextEndOpacity = Math.Min(mTempTextEndOpacity + mStepAniOpacity, mTextEndOpacity);
                         else
                         {
                             stopTimer = true;
                             stopConditions++;
                         }
                         if (this.mTempBackGroundOpacity < mBackGroundOpacity)
-                            this.mTempBackGroundOpacity += mStepAniOpacity;
+                            this.mTempBackGroundOpacity = Math.Min(this.mTempBackGroundOpacity + mStepAniOpacity, mBackGroundOpacity);
                         else
                         {
                             stopTimer = true;
@@ -628,12 +658,12 @@ namespace CyroZa
                         else
                         {
 
-                            // The end-open event is raised before the timer stops, so a handler
-                            // that starts a new animation has its timer stopped right after.
-                            EndedOpenAnimation();
-
+                            // The timer stops before the end-open event is raised, so a handler
+                            // that starts a new animation keeps its timer running.
                             mTimerAni.Stop();
                             mTimerAni.Enabled = false;
+
+                            EndedOpenAnimation();
                         }
                     }
                     break;
@@ -641,11 +671,10 @@ namespace CyroZa
                     {
                         bool stopTimer = false;
                         int stopConditions = 0;
-                        // On the way down a value can go negative. For example, a start of 95 with
-                        // a step of 10 ends at -5, and OnPaint would then pass that to
-                        // Color.FromArgb.
+                        // On the way down each value stops at 0. For example, a start of 95 with a
+                        // step of 10 ends at 0, not -5, which OnPaint would pass to Color.FromArgb.
                         if (mTempShineOpacity > 0)
-                            mTempShineOpacity -= mStepAniOpacity;
+                            mTempShineOpacity = Math.Max(mTempShineOpacity - mStepAniOpacity, 0);
                         else
                         {
                             stopTimer = true;
@@ -653,7 +682,7 @@ namespace CyroZa
                         }
                         //hide the text with the opacity
                         if (mTempTextEndOpacity > 0)
-                            mTempTextEndOpacity -= mStepAniOpacity;
+                            mTempTextEndOpacity = Math.Max(mTempTextEndOpacity - mStepAniOpacity, 0);
                         else
                         {
                             stopTimer = true;
@@ -661,7 +690,7 @@ namespace CyroZa
                         }
                         if (this.mTempBackGroundOpacity > 0)
                         {
-                            this.mTempBackGroundOpacity -= mStepAniOpacity;
+                            this.mTempBackGroundOpacity = Math.Max(this.mTempBackGroundOpacity - mStepAniOpacity, 0);
                             this.Invalidate(mRectContent);
                         }
                         else
@@ -670,8 +699,8 @@ namespace CyroZa
                             stopConditions++;
                         }
 
-                        // All three values must be 0 or below before the panel is hidden and the
-                        // after-click action runs.
+                        // All three values must be 0 before the panel is hidden and the after-click
+                        // action runs.
                         if (!stopTimer || stopConditions < 3)
                             this.Invalidate(this.ClientRectangle);
                         else

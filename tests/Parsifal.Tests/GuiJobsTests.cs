@@ -211,6 +211,77 @@ namespace Parsifal.Tests
         }
         #endregion
 
+        #region Rules of the credits panel
+        /// <summary>
+        /// A line whose size tag has no colour tag, and a text whose size tag is never closed (shown
+        /// whole), are drawn in the panel's ForeColor.
+        /// </summary>
+        [Fact]
+        public void CreditsTextWithoutAColourTagOrWithAnOpenSizeTagIsDrawnInForeColor()
+        {
+            FormHarness.OnForm("SOUNDCARD", delegate (Form1 aForm)
+            {
+                CyroZa.dxPanel lPanel = FormHarness.Field<CyroZa.dxPanel>(aForm, "dxPanel1");
+                FormHarness.Click(aForm, "button6_Click_2");
+                Assert.True(FormHarness.PumpUntil(delegate { return FormHarness.Field<Label>(aForm, "lblCrd1").Visible; }));
+                lPanel.ForeColor = Color.Blue;
+                foreach (string lText in new[] { "Uno<h20><c:Red>Due<h20>", "Uno<h20" })
+                {
+                    lPanel.Text = lText;
+                    lPanel.ParseText();
+                    Bitmap lPainted = FormHarness.Paint(lPanel);
+                    bool lBlue = false;
+                    for (int x = 0; x < lPainted.Width; x++)
+                        for (int y = 0; y < lPainted.Height; y++)
+                            lBlue |= lPainted.GetPixel(x, y).B > 200 && lPainted.GetPixel(x, y).R < 100;
+                    Assert.True(lBlue, lText);
+                }
+            });
+        }
+
+        /// <summary>
+        /// An opacity that is no multiple of the fade step (255) is reached, not passed, on the way
+        /// in and on the way out.
+        /// </summary>
+        [Fact]
+        public void CreditsWithBackGroundOpacity255FadeInAndOut()
+        {
+            FormHarness.OnForm("SOUNDCARD", delegate (Form1 aForm)
+            {
+                CyroZa.dxPanel lPanel = FormHarness.Field<CyroZa.dxPanel>(aForm, "dxPanel1");
+                Label lCredit = FormHarness.Field<Label>(aForm, "lblCrd1");
+                lPanel.BackGroundOpacity = 255;
+
+                FormHarness.Click(aForm, "button6_Click_2");
+                Assert.True(FormHarness.PumpUntil(delegate { return lCredit.Visible; }));
+                FormHarness.Paint(lPanel);
+                FormHarness.Click(aForm, "button8_Click");
+                Assert.True(FormHarness.PumpUntil(delegate { return !lPanel.Visible; }));
+                FormHarness.Paint(lPanel);
+            });
+        }
+
+        /// <summary>
+        /// A resize during the fade-in does not leave a second timer running: the fade ends once.
+        /// </summary>
+        [Fact]
+        public void CreditsResizedWhileFadingInEndTheirFadeOnce()
+        {
+            FormHarness.OnForm("SOUNDCARD", delegate (Form1 aForm)
+            {
+                CyroZa.dxPanel lPanel = FormHarness.Field<CyroZa.dxPanel>(aForm, "dxPanel1");
+                int lEnded = 0;
+                lPanel._OnEndOpenAnimation += delegate { lEnded++; };
+
+                FormHarness.Click(aForm, "button6_Click_2");
+                lPanel.Size = new Size(lPanel.Width, lPanel.Height - 1);
+                Assert.True(FormHarness.PumpUntil(delegate { return lEnded > 0; }));
+                FormHarness.Pump(300);
+                Assert.Equal(1, lEnded);
+            });
+        }
+        #endregion
+
         #region Rules of the playlist list
         [Fact]
         public void DropLandsBeforeTheRowUnderItsUpperHalfAndAfterTheLastRowIsMinusOne()
