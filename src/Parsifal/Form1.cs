@@ -1522,7 +1522,7 @@ namespace Parsifal
                     }
                     catch (Exception xpt)
                     {
-                        throw xpt;
+                        iManageError.GetErrorAndDevelop(xpt);
                     }
                     #endregion
                     break;
