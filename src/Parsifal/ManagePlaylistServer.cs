@@ -696,7 +696,10 @@ namespace Parsifal
                 if (pli != null)
                 {
                     pli.isActive = false;
-                    ao(pli, pli.Type);
+                    if (ao != null)
+                    {
+                        ao(pli, pli.Type);
+                    }
                 }
             }
         }

@@ -253,6 +253,30 @@ namespace Parsifal.Tests
         }
 
         [Fact]
+        public void BroadcastStopWithNoDeactivationHandlerReachesTheNextStopHandler()
+        {
+            string lSong = MediaFiles.Mp3("stop.mp3", 1);
+            FormHarness.RunSta(delegate
+            {
+                Utility lUtility = new Utility();
+                ManageEncoder lEncoder = new ManageEncoder(lUtility);
+                ManagePlaylistServer lPlaylist = new ManagePlaylistServer(lEncoder, lUtility, null);
+                bool lStopped = false;
+                lEncoder._OnBroadServerStop += delegate { lStopped = true; };
+                PlaylistItem lItem = lPlaylist.AddPlaylistItem(lSong, ManagePlaylistServer.MNPLAYLIST_TYPE_REQUESTED.MNPLAYLIST_TYPE_LOCAL, -1);
+                lEncoder.AddMediaSourceToEncoderCollection(lItem);
+
+                lEncoder.initialize_streaming_server();
+                lEncoder.start_streaming_server();
+                FormHarness.PumpUntil(delegate { return lItem.isActive; });
+                lEncoder.stop_streaming_server();
+                // The playlist server's stop handler runs first; a failure there loses the stop for the rest.
+                Assert.True(FormHarness.PumpUntil(delegate { return lStopped; }, 1000));
+                Assert.False(lItem.isActive);
+            });
+        }
+
+        [Fact]
         public void OnlyPeersConnectedOrLaterAreActive()
         {
             ClientPlusCollection lPeers = new ClientPlusCollection();
