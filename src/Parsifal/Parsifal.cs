@@ -347,21 +347,21 @@ namespace Parsifal
                         // C.
                         sourceGroup1.SetAutoRollover(-1, sourceGroup2.Name);
                     }
+                    // This closes the chain into a loop, so the last item rolls over to the
+                    // first. With A, B and C it sets C to A. The encoder group count is used as
+                    // the list index here, so the list box and the encoder collection must hold
+                    // the same number of entries.
+                    Parsifal.GUI.dxListBoxItem iLiBoxItem11 = (Parsifal.GUI.dxListBoxItem)iListBox.Items[index - 1];
+                    Parsifal.GUI.dxListBoxItem iLiBoxItem22 = (Parsifal.GUI.dxListBoxItem)iListBox.Items[0];
+
+                    PlaylistItem aItem11 = iManagePlaylist.GetPlaylistItem(iLiBoxItem11.Index);
+                    PlaylistItem aItem22 = iManagePlaylist.GetPlaylistItem(iLiBoxItem22.Index);
+
+                    WMEncoderLib.IWMEncSourceGroup2 sourceGroup11 = (WMEncoderLib.IWMEncSourceGroup2)this.GetSourceGroupFromGroupName(aItem11.GroupName);
+                    WMEncoderLib.IWMEncSourceGroup2 sourceGroup22 = (WMEncoderLib.IWMEncSourceGroup2)this.GetSourceGroupFromGroupName(aItem22.GroupName);
+
+                    sourceGroup11.SetAutoRollover(-1, sourceGroup22.Name);
                 }
-                // This closes the chain into a loop, so the last item rolls over to the first.
-                // With A, B and C it sets C to A. The encoder group count is used as the list
-                // index here, so the list box and the encoder collection must hold the same number
-                // of entries.
-                Parsifal.GUI.dxListBoxItem iLiBoxItem11 = (Parsifal.GUI.dxListBoxItem)iListBox.Items[index - 1];
-                Parsifal.GUI.dxListBoxItem iLiBoxItem22 = (Parsifal.GUI.dxListBoxItem)iListBox.Items[0];
-
-                PlaylistItem aItem11 = iManagePlaylist.GetPlaylistItem(iLiBoxItem11.Index);
-                PlaylistItem aItem22 = iManagePlaylist.GetPlaylistItem(iLiBoxItem22.Index);
-
-                WMEncoderLib.IWMEncSourceGroup2 sourceGroup11 = (WMEncoderLib.IWMEncSourceGroup2)this.GetSourceGroupFromGroupName(aItem11.GroupName);
-                WMEncoderLib.IWMEncSourceGroup2 sourceGroup22 = (WMEncoderLib.IWMEncSourceGroup2)this.GetSourceGroupFromGroupName(aItem22.GroupName);
-
-                sourceGroup11.SetAutoRollover(-1, sourceGroup22.Name);
             }
             catch (Exception)
             {

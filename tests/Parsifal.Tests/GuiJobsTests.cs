@@ -165,6 +165,19 @@ namespace Parsifal.Tests
                 FormHarness.Call(Rows(aForm), "OnKeyDown", new KeyEventArgs(Keys.Delete));
                 Assert.Equal("A,C", Titles(aForm));
                 Assert.Equal(2, Groups(aForm).Count);
+
+                // Stopped, every row goes, the last one with no error.
+                FormHarness.Click(aForm, "glassButton1_Click_1");
+                Assert.True(FormHarness.PumpUntil(delegate { return !Row(aForm, 0).IsInScrolling; }));
+                int lLog = FormHarness.LogText().Length;
+                for (int i = 0; i < 2; i++)
+                {
+                    Rows(aForm).SelectedIndex = 0;
+                    FormHarness.Call(Rows(aForm), "OnKeyDown", new KeyEventArgs(Keys.Delete));
+                }
+                Assert.Empty(Rows(aForm).Items);
+                Assert.Equal(0, Groups(aForm).Count);
+                Assert.DoesNotContain("Errore gestito", FormHarness.LogText().Substring(lLog));
             });
         }
 
