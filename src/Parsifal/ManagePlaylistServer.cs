@@ -249,10 +249,10 @@ namespace Parsifal
             //Leggo il tag sul file e aggiorno l'ID dell'item
             string artistV1tag, artistV23tag;
 
-            // Whether a tag counts as present depends only on its Album field being non-blank
+            // Whether a tag counts as present depends only on its Artist field being non-blank
             // after trimming. Artist, title and comment are then copied as stored, untrimmed.
-            artistV1tag = iD3v1Tag.Album.Trim();
-            artistV23tag = iD3v23Tag.Album.Trim();
+            artistV1tag = iD3v1Tag.Artist.Trim();
+            artistV23tag = iD3v23Tag.Artist.Trim();
 
             if (artistV1tag != "")
             {

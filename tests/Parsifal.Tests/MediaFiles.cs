@@ -16,7 +16,7 @@ namespace Parsifal.Tests
             return lFolder;
         }
 
-        public static string Mp3(string aName, int aSeconds, string aArtist = null, string aTitle = null)
+        public static string Mp3(string aName, int aSeconds, string aArtist = null, string aTitle = null, string aAlbum = "Album")
         {
             string lPath = Path.Combine(Folder(), aName);
             byte[] lFrame = new byte[417];
@@ -35,7 +35,7 @@ namespace Parsifal.Tests
                     TagLib.Tag lTag = lFile.GetTag(TagLib.TagTypes.Id3v2, true);
                     lTag.Performers = new string[] { aArtist };
                     lTag.Title = aTitle;
-                    lTag.Album = "Album";
+                    lTag.Album = aAlbum;
                     lFile.Save();
                 }
             }

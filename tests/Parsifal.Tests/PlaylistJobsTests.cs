@@ -65,6 +65,7 @@ namespace Parsifal.Tests
         {
             string lTagged = MediaFiles.Mp3("tagged.mp3", 65, "Artist A", "Title A");
             string lNamed = MediaFiles.Mp3("Artist B - Title B.mp3", 7);
+            string lNoAlbum = MediaFiles.Mp3("noalbum.mp3", 7, "Artist F", "Title F", "");
             FormHarness.OnFormWithHub("FILESOURCE", delegate (Form1 aForm)
             {
                 AddSong(aForm, null);
@@ -82,6 +83,10 @@ namespace Parsifal.Tests
                 Assert.Equal(2, lGroups.Count);
                 Assert.Equal(lGroups.Item(1).Name, FormHarness.Field<string>(lGroups.Item(0), "mRolloverGroupName"));
                 Assert.Equal(lGroups.Item(0).Name, FormHarness.Field<string>(lGroups.Item(1), "mRolloverGroupName"));
+
+                // Tags with an artist and a title count without an album.
+                AddSong(aForm, lNoAlbum);
+                Assert.Equal(new[] { "Title F", "Artist F" }, new[] { Row(aForm, 2).FirstText, Row(aForm, 2).SecondText });
             });
         }
 
