@@ -1341,7 +1341,10 @@ namespace Parsifal
         }
         private void pictureBox2_Click(object sender, EventArgs e)
         {
-            Clipboard.SetText(labelUrlServer.Text);
+            if (labelUrlServer.Text != "")
+            {
+                Clipboard.SetText(labelUrlServer.Text);
+            }
 
         }
 

@@ -200,6 +200,8 @@ namespace Parsifal.Tests
                 Clipboard.SetText("before");
                 Press(lLabel, "OnMouseClick", lLabel.CopyButtonRect);
                 Assert.Equal("before", Clipboard.GetText());
+                FormHarness.Click(aForm, "pictureBox2_Click");
+                Assert.Equal("before", Clipboard.GetText());
             });
         }
 
