@@ -272,10 +272,10 @@ namespace Parsifal
                 //Verifico che nome del file tado il name file con il - e aggiungo
                 //a il nematch -il titolo e l'autore non sul tag ma sul nome file
                 string FileName = Path.GetFileName(percorsofile);
-                // Looks for the dot only in the last four characters, which fits .mp3 and .wma.
+                // Cuts at the extension's dot, whatever its length, or keeps a name without one.
                 // Example: "Artist - Title.mp3" becomes "Artist - Title", which splits into
                 // "Artist " and " Title". Spaces are kept.
-                int indxDot = FileName.IndexOf(".",FileName.Length - 4);
+                int indxDot = Path.GetFileNameWithoutExtension(FileName).Length;
                 FileName = FileName.Substring(0, indxDot);
                 char[] delimiterChars = {'-' };
                 string[] splitted;
