@@ -582,6 +582,8 @@ namespace Parsifal.GUI
 
                 g.DrawRectangle(pencil, _MeterRect);
                 g.FillRectangle(pencilColor.Brush, _ProgressMeterRect);
+                pencil.Dispose();
+                pencilColor.Dispose();
             }
         }
 
