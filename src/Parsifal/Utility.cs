@@ -125,7 +125,11 @@ namespace Parsifal
        {
            RegistryKey oRegKey = Registry.ClassesRoot;
 
-           oRegKey.OpenSubKey("Software\\Microsoft\\Windows Media Tools\\Encoder\\MaxClientConnections");
+           RegistryKey oSubKey = oRegKey.OpenSubKey("Software\\Microsoft\\Windows Media Tools\\Encoder\\MaxClientConnections");
+           if (oSubKey != null)
+           {
+               oSubKey.Close();
+           }
 
            // This writes the key's default unnamed value as the string "15" and creates the key if
            // it is absent. Writing under HKEY_CLASSES_ROOT needs write access to that hive.
