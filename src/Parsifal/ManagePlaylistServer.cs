@@ -714,19 +714,21 @@ namespace Parsifal
             {
                 // Returned on cancel, so callers' loops run once with "" and must skip it.
                 string[] returnString = { "" };
-                OpenFileDialog openFileDialog = new OpenFileDialog();
-                openFileDialog.InitializeLifetimeService();
-                openFileDialog.Title = "Choose your mp3 file to add in your playlist";
-                openFileDialog.DefaultExt = ".mp3";
-                openFileDialog.Filter = "Mp3 (*.mp3)|*.mp3|Media Audio (*.wma)|*.wma|Media Video (*.wmv)|*.wmv|All files (*.*)|*.*";
-                if (openFileDialog.ShowDialog() == DialogResult.OK)
+                using (OpenFileDialog openFileDialog = new OpenFileDialog())
                 {
-                    // Multiselect is left at its default, so this holds one path.
-                    return openFileDialog.FileNames;
-                }
-                else
-                {
-                    return returnString;
+                    openFileDialog.InitializeLifetimeService();
+                    openFileDialog.Title = "Choose your mp3 file to add in your playlist";
+                    openFileDialog.DefaultExt = ".mp3";
+                    openFileDialog.Filter = "Mp3 (*.mp3)|*.mp3|Media Audio (*.wma)|*.wma|Media Video (*.wmv)|*.wmv|All files (*.*)|*.*";
+                    if (openFileDialog.ShowDialog() == DialogResult.OK)
+                    {
+                        // Multiselect is left at its default, so this holds one path.
+                        return openFileDialog.FileNames;
+                    }
+                    else
+                    {
+                        return returnString;
+                    }
                 }
             }
             catch (System.Exception)

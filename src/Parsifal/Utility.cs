@@ -93,22 +93,23 @@ namespace Parsifal
        {
            try
            {
-               OpenFileDialog dlgOpen = new OpenFileDialog();
-
-               dlgOpen.InitializeLifetimeService();               
-
-               dlgOpen.Title = "My Open File Dialog Example via C#";
-               dlgOpen.DefaultExt = ".txt";
-               dlgOpen.Filter = "Text File|*.txt|All File|*.*";
-
-               if (dlgOpen.ShowDialog() == DialogResult.OK)
+               using (OpenFileDialog dlgOpen = new OpenFileDialog())
                {
-                   // This holds a single path, because Multiselect keeps its default of false.
-                   return dlgOpen.FileNames;
-               }
-               else
-               {
-                   return new string[1] {""};
+                   dlgOpen.InitializeLifetimeService();               
+
+                   dlgOpen.Title = "My Open File Dialog Example via C#";
+                   dlgOpen.DefaultExt = ".txt";
+                   dlgOpen.Filter = "Text File|*.txt|All File|*.*";
+
+                   if (dlgOpen.ShowDialog() == DialogResult.OK)
+                   {
+                       // This holds a single path, because Multiselect keeps its default of false.
+                       return dlgOpen.FileNames;
+                   }
+                   else
+                   {
+                       return new string[1] {""};
+                   }
                }
            }
            catch (Exception)
