@@ -531,15 +531,16 @@ namespace Parsifal
         {
             try
             {
-                FrmOption iPanelOption = new FrmOption();
-                iPanelOption.SetMixer(iManageMixer);
-                iPanelOption.FrmOption_Load(this, new EventArgs());
-                iPanelOption.tBarWaveIn.Value -= 1;
+                using (FrmOption iPanelOption = new FrmOption())
+                {
+                    iPanelOption.SetMixer(iManageMixer);
+                    iPanelOption.FrmOption_Load(this, new EventArgs());
+                    iPanelOption.tBarWaveIn.Value -= 1;
 
-                ManageSettings.Instance.SetSettingsValue("V_P_MUSIC_MAX", iPanelOption.tBarWaveIn.Value.ToString());
-                iManageMixer.VolumeMusic = iPanelOption.tBarWaveIn.Value;
-                iPanelOption.button1_Click(this, new EventArgs());
-                iPanelOption.Dispose();
+                    ManageSettings.Instance.SetSettingsValue("V_P_MUSIC_MAX", iPanelOption.tBarWaveIn.Value.ToString());
+                    iManageMixer.VolumeMusic = iPanelOption.tBarWaveIn.Value;
+                    iPanelOption.button1_Click(this, new EventArgs());
+                }
             }
             catch (Exception xpt)
             {
