@@ -1407,13 +1407,15 @@ namespace Parsifal
         }
         /// <summary>
         /// The credits panel is given the listbox's size and location so it covers the list. Its
-        /// handlers are added on every call.
+        /// handlers are removed and added again on every call, so each is joined once.
         /// </summary>
         private void SetupCreditsPanel()
         {
             dxPanel1.Size = dxListboxEx1.Size;
             lblCrd10.Text = "ver. " + System.Windows.Forms.Application.ProductVersion;
             dxPanel1.Location = dxListboxEx1.Location;
+            dxPanel1._OnStartCloseAnimation -= new dxPanel.OnStartCloseAnimation(dxPanel1__OnStartCloseAnimation);
+            dxPanel1._OnEndOpenAnimation -= new dxPanel.OnEndOpenAnimation(dxPanel1__OnEndOpenAnimation);
             dxPanel1._OnStartCloseAnimation += new dxPanel.OnStartCloseAnimation(dxPanel1__OnStartCloseAnimation);
             dxPanel1._OnEndOpenAnimation += new dxPanel.OnEndOpenAnimation(dxPanel1__OnEndOpenAnimation);
             dxPanel1.Animation = dxPanel.DXPANEL_ANIMATION.DXPANEL_ANIMATION_FADE_IN;
