@@ -531,15 +531,16 @@ namespace Parsifal
         {
             try
             {
-                FrmOption iPanelOption = new FrmOption();
-                iPanelOption.SetMixer(iManageMixer);
-                iPanelOption.FrmOption_Load(this, new EventArgs());
-                iPanelOption.tBarWaveIn.Value -= 1;
+                using (FrmOption iPanelOption = new FrmOption())
+                {
+                    iPanelOption.SetMixer(iManageMixer);
+                    iPanelOption.FrmOption_Load(this, new EventArgs());
+                    iPanelOption.tBarWaveIn.Value -= 1;
 
-                ManageSettings.Instance.SetSettingsValue("V_P_MUSIC_MAX", iPanelOption.tBarWaveIn.Value.ToString());
-                iManageMixer.VolumeMusic = iPanelOption.tBarWaveIn.Value;
-                iPanelOption.button1_Click(this, new EventArgs());
-                iPanelOption.Dispose();
+                    ManageSettings.Instance.SetSettingsValue("V_P_MUSIC_MAX", iPanelOption.tBarWaveIn.Value.ToString());
+                    iManageMixer.VolumeMusic = iPanelOption.tBarWaveIn.Value;
+                    iPanelOption.button1_Click(this, new EventArgs());
+                }
             }
             catch (Exception xpt)
             {
@@ -1341,7 +1342,10 @@ namespace Parsifal
         }
         private void pictureBox2_Click(object sender, EventArgs e)
         {
-            Clipboard.SetText(labelUrlServer.Text);
+            if (labelUrlServer.Text != "")
+            {
+                Clipboard.SetText(labelUrlServer.Text);
+            }
 
         }
 
@@ -1403,13 +1407,15 @@ namespace Parsifal
         }
         /// <summary>
         /// The credits panel is given the listbox's size and location so it covers the list. Its
-        /// handlers are added on every call.
+        /// handlers are removed and added again on every call, so each is joined once.
         /// </summary>
         private void SetupCreditsPanel()
         {
             dxPanel1.Size = dxListboxEx1.Size;
             lblCrd10.Text = "ver. " + System.Windows.Forms.Application.ProductVersion;
             dxPanel1.Location = dxListboxEx1.Location;
+            dxPanel1._OnStartCloseAnimation -= new dxPanel.OnStartCloseAnimation(dxPanel1__OnStartCloseAnimation);
+            dxPanel1._OnEndOpenAnimation -= new dxPanel.OnEndOpenAnimation(dxPanel1__OnEndOpenAnimation);
             dxPanel1._OnStartCloseAnimation += new dxPanel.OnStartCloseAnimation(dxPanel1__OnStartCloseAnimation);
             dxPanel1._OnEndOpenAnimation += new dxPanel.OnEndOpenAnimation(dxPanel1__OnEndOpenAnimation);
             dxPanel1.Animation = dxPanel.DXPANEL_ANIMATION.DXPANEL_ANIMATION_FADE_IN;
@@ -1522,7 +1528,7 @@ namespace Parsifal
                     }
                     catch (Exception xpt)
                     {
-                        throw xpt;
+                        iManageError.GetErrorAndDevelop(xpt);
                     }
                     #endregion
                     break;

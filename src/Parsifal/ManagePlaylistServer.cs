@@ -249,10 +249,10 @@ namespace Parsifal
             //Leggo il tag sul file e aggiorno l'ID dell'item
             string artistV1tag, artistV23tag;
 
-            // Whether a tag counts as present depends only on its Album field being non-blank
+            // Whether a tag counts as present depends only on its Artist field being non-blank
             // after trimming. Artist, title and comment are then copied as stored, untrimmed.
-            artistV1tag = iD3v1Tag.Album.Trim();
-            artistV23tag = iD3v23Tag.Album.Trim();
+            artistV1tag = iD3v1Tag.Artist.Trim();
+            artistV23tag = iD3v23Tag.Artist.Trim();
 
             if (artistV1tag != "")
             {
@@ -272,10 +272,10 @@ namespace Parsifal
                 //Verifico che nome del file tado il name file con il - e aggiungo
                 //a il nematch -il titolo e l'autore non sul tag ma sul nome file
                 string FileName = Path.GetFileName(percorsofile);
-                // Looks for the dot only in the last four characters, which fits .mp3 and .wma.
+                // Cuts at the extension's dot, whatever its length, or keeps a name without one.
                 // Example: "Artist - Title.mp3" becomes "Artist - Title", which splits into
                 // "Artist " and " Title". Spaces are kept.
-                int indxDot = FileName.IndexOf(".",FileName.Length - 4);
+                int indxDot = Path.GetFileNameWithoutExtension(FileName).Length;
                 FileName = FileName.Substring(0, indxDot);
                 char[] delimiterChars = {'-' };
                 string[] splitted;
@@ -696,7 +696,10 @@ namespace Parsifal
                 if (pli != null)
                 {
                     pli.isActive = false;
-                    ao(pli, pli.Type);
+                    if (ao != null)
+                    {
+                        ao(pli, pli.Type);
+                    }
                 }
             }
         }
@@ -711,19 +714,21 @@ namespace Parsifal
             {
                 // Returned on cancel, so callers' loops run once with "" and must skip it.
                 string[] returnString = { "" };
-                OpenFileDialog openFileDialog = new OpenFileDialog();
-                openFileDialog.InitializeLifetimeService();
-                openFileDialog.Title = "Choose your mp3 file to add in your playlist";
-                openFileDialog.DefaultExt = ".mp3";
-                openFileDialog.Filter = "Mp3 (*.mp3)|*.mp3|Media Audio (*.wma)|*.wma|Media Video (*.wmv)|*.wmv|All files (*.*)|*.*";
-                if (openFileDialog.ShowDialog() == DialogResult.OK)
+                using (OpenFileDialog openFileDialog = new OpenFileDialog())
                 {
-                    // Multiselect is left at its default, so this holds one path.
-                    return openFileDialog.FileNames;
-                }
-                else
-                {
-                    return returnString;
+                    openFileDialog.InitializeLifetimeService();
+                    openFileDialog.Title = "Choose your mp3 file to add in your playlist";
+                    openFileDialog.DefaultExt = ".mp3";
+                    openFileDialog.Filter = "Mp3 (*.mp3)|*.mp3|Media Audio (*.wma)|*.wma|Media Video (*.wmv)|*.wmv|All files (*.*)|*.*";
+                    if (openFileDialog.ShowDialog() == DialogResult.OK)
+                    {
+                        // Multiselect is left at its default, so this holds one path.
+                        return openFileDialog.FileNames;
+                    }
+                    else
+                    {
+                        return returnString;
+                    }
                 }
             }
             catch (System.Exception)

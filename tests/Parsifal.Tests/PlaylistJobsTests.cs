@@ -65,6 +65,7 @@ namespace Parsifal.Tests
         {
             string lTagged = MediaFiles.Mp3("tagged.mp3", 65, "Artist A", "Title A");
             string lNamed = MediaFiles.Mp3("Artist B - Title B.mp3", 7);
+            string lNoAlbum = MediaFiles.Mp3("noalbum.mp3", 7, "Artist F", "Title F", "");
             FormHarness.OnFormWithHub("FILESOURCE", delegate (Form1 aForm)
             {
                 AddSong(aForm, null);
@@ -82,6 +83,10 @@ namespace Parsifal.Tests
                 Assert.Equal(2, lGroups.Count);
                 Assert.Equal(lGroups.Item(1).Name, FormHarness.Field<string>(lGroups.Item(0), "mRolloverGroupName"));
                 Assert.Equal(lGroups.Item(0).Name, FormHarness.Field<string>(lGroups.Item(1), "mRolloverGroupName"));
+
+                // Tags with an artist and a title count without an album.
+                AddSong(aForm, lNoAlbum);
+                Assert.Equal(new[] { "Title F", "Artist F" }, new[] { Row(aForm, 2).FirstText, Row(aForm, 2).SecondText });
             });
         }
 
@@ -249,6 +254,30 @@ namespace Parsifal.Tests
                 }
                 FormHarness.PumpUntil(delegate { return !lA.isActive; });
                 Assert.Equal(new[] { false, false, false }, Array.ConvertAll(lItems, aItem => aItem.isActive));
+            });
+        }
+
+        [Fact]
+        public void BroadcastStopWithNoDeactivationHandlerReachesTheNextStopHandler()
+        {
+            string lSong = MediaFiles.Mp3("stop.mp3", 1);
+            FormHarness.RunSta(delegate
+            {
+                Utility lUtility = new Utility();
+                ManageEncoder lEncoder = new ManageEncoder(lUtility);
+                ManagePlaylistServer lPlaylist = new ManagePlaylistServer(lEncoder, lUtility, null);
+                bool lStopped = false;
+                lEncoder._OnBroadServerStop += delegate { lStopped = true; };
+                PlaylistItem lItem = lPlaylist.AddPlaylistItem(lSong, ManagePlaylistServer.MNPLAYLIST_TYPE_REQUESTED.MNPLAYLIST_TYPE_LOCAL, -1);
+                lEncoder.AddMediaSourceToEncoderCollection(lItem);
+
+                lEncoder.initialize_streaming_server();
+                lEncoder.start_streaming_server();
+                FormHarness.PumpUntil(delegate { return lItem.isActive; });
+                lEncoder.stop_streaming_server();
+                // The playlist server's stop handler runs first; a failure there loses the stop for the rest.
+                Assert.True(FormHarness.PumpUntil(delegate { return lStopped; }, 1000));
+                Assert.False(lItem.isActive);
             });
         }
 
