@@ -157,7 +157,7 @@ namespace Parsifal
                 // getPlaylistInfoFromStream. A "/" inside Artist or Song goes out as the look-alike
                 // division slash U+2215, which the receiver does not split on, so no later field is
                 // shifted.
-                comandString =   comandString + (aItem.Artist ?? "").Replace("/", "\u2215") + "/" + (aItem.Song ?? "").Replace("/", "\u2215")+"/" +aItem.Duration+"/" +aItem.NickServer+ "##";
+                comandString =   comandString + iUtility.ProtocolField(aItem.Artist) + "/" + iUtility.ProtocolField(aItem.Song)+"/" +aItem.Duration+"/" +aItem.NickServer+ "##";
                 msg = iUtility.ConvertStringToBye(comandString);
                 remote.Send(msg);
                 // This log call passes no level, unlike the others in this class, so the level
@@ -183,7 +183,7 @@ namespace Parsifal
                 byte[] msg;
                 // Uses the same four-field layout as the add frame, so the receiver parses both
                 // with one routine.
-                comandString = comandString + (aItem.Artist ?? "").Replace("/", "\u2215") + "/" + (aItem.Song ?? "").Replace("/", "\u2215") + "/" + aItem.Duration +"/"+aItem.NickServer+ "##";
+                comandString = comandString + iUtility.ProtocolField(aItem.Artist) + "/" + iUtility.ProtocolField(aItem.Song) + "/" + aItem.Duration +"/"+aItem.NickServer+ "##";
                 msg = iUtility.ConvertStringToBye(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPLaylistItemRem : dati  " + comandString, NLog.LogLevel.Info);

@@ -62,7 +62,7 @@ namespace Parsifal
                 // or Song goes out as the look-alike division slash U+2215, so the receiver still
                 // splits out four fields and Artist "AC/DC" shows as before. A "##" inside a field
                 // would end the message early.
-                str = str+ (aPItem.Artist ?? "").Replace("/", "\u2215") + "/" + (aPItem.Song ?? "").Replace("/", "\u2215") + "/" + aPItem.Duration + "/" + aPItem.NickServer + "##";
+                str = str+ iUtility.ProtocolField(aPItem.Artist) + "/" + iUtility.ProtocolField(aPItem.Song) + "/" + aPItem.Duration + "/" + aPItem.NickServer + "##";
 
                 ManageAsyncSendingData manageSD = new ManageAsyncSendingData(iUtility);
                 manageSD.SendData(remote, str);
@@ -88,7 +88,7 @@ namespace Parsifal
                 iUtility.LogEvent("MANAGE SEND : SendPlaylistItemADD : enter", NLog.LogLevel.Info);
                 string str = "PLAYLIST_ITEM_ADD{##}";
 
-                str = str + (aPItem.Artist ?? "").Replace("/", "\u2215") + "/" + (aPItem.Song ?? "").Replace("/", "\u2215") + "/" + aPItem.Duration + "/" + aPItem.NickServer + "##";
+                str = str + iUtility.ProtocolField(aPItem.Artist) + "/" + iUtility.ProtocolField(aPItem.Song) + "/" + aPItem.Duration + "/" + aPItem.NickServer + "##";
 
                 ManageAsyncSendingData manageSD = new ManageAsyncSendingData(iUtility);
                 manageSD.SendData(remote, str);
@@ -140,7 +140,7 @@ namespace Parsifal
 
                 // Same four-field layout as the playlist item packets, so the receiver can parse
                 // SONG_ACTIVE with the same field order.
-                str = str + (aPItem.Artist ?? "").Replace("/", "\u2215") + "/" + (aPItem.Song ?? "").Replace("/", "\u2215") + "/" + aPItem.Duration + "/" + aPItem.NickServer + "##";
+                str = str + iUtility.ProtocolField(aPItem.Artist) + "/" + iUtility.ProtocolField(aPItem.Song) + "/" + aPItem.Duration + "/" + aPItem.NickServer + "##";
 
                 ManageAsyncSendingData manageSD = new ManageAsyncSendingData(iUtility);
                 manageSD.SendData(remote, str);
@@ -229,7 +229,7 @@ namespace Parsifal
                 iUtility.LogEvent("MANAGE SEND : fx send playlist remove : enter", NLog.LogLevel.Info);
                 string str = "PLAYLIST_ITEM_REM{##}";
 
-                str = str + (aPItem.Artist ?? "").Replace("/", "\u2215") + "/" + (aPItem.Song ?? "").Replace("/", "\u2215") + "/" + aPItem.Duration + "/" + aPItem.NickServer + "##";
+                str = str + iUtility.ProtocolField(aPItem.Artist) + "/" + iUtility.ProtocolField(aPItem.Song) + "/" + aPItem.Duration + "/" + aPItem.NickServer + "##";
 
                 ManageAsyncSendingData manageSD = new ManageAsyncSendingData(iUtility);
                 manageSD.SendData(remote, str);

@@ -76,6 +76,16 @@ namespace Parsifal
            return dato;
        }
 
+       /// <summary>
+       /// A "/" separates the fields of a protocol frame, so one inside a field goes out as the
+       /// look-alike division slash U+2215, which the receiver does not split on. Null goes out
+       /// as an empty field.
+       /// </summary>
+       public string ProtocolField(string aField)
+       {
+           return (aField ?? "").Replace("/", "\u2215");
+       }
+
        public void WaitFor(int millisecond)
        {
            System.Threading.Thread.Sleep(millisecond);
