@@ -43,14 +43,16 @@ namespace Parsifal.Tests
         {
             WithServer(delegate (Form1 aForm)
             {
+                dxListboxEx lList = FormHarness.Field<dxListboxEx>(aForm, "dxListboxEx1");
                 AddRow(aForm, "Queen", "Bohemian");
+                AddRow(aForm, "AC/DC", "Highway");
                 protocolParserClient lParser = FormHarness.Field<protocolParserClient>(aForm, "iPClient");
                 ManageSendDataClient lSender = FormHarness.Field<ManageSendDataClient>(aForm, "iManageSendDataClient");
                 ManageParserClientEvent lEvents = FormHarness.Field<ManageParserClientEvent>(aForm, "iManageClientEvent");
                 List<string> lGot = new List<string>();
                 Socket lServer = null;
                 lParser._OnWelcomeNick += delegate (Socket aRemote, string aMsg, eProtocolClientEvent aRes) { lServer = aRemote; };
-                lParser._OnPlaylistItem += delegate (PlaylistItem aItem, Socket aRemote, eProtocolClientEvent aRes) { lock (lGot) lGot.Add(aItem.Artist + "/" + aItem.Song); };
+                lParser._OnPlaylistItem += delegate (PlaylistItem aItem, Socket aRemote, eProtocolClientEvent aRes) { lock (lGot) lGot.Add(aItem.Artist + "|" + aItem.Song + "|" + aItem.Duration + "|" + aItem.NickServer); };
                 lParser._OnPlaylistItemLast += delegate (Socket aRemote, eProtocolClientEvent aRes) { lock (lGot) lGot.Add("LAST"); };
 
                 dxTCPClient lClient = new dxTCPClient();
@@ -61,7 +63,28 @@ namespace Parsifal.Tests
                     Assert.True(FormHarness.PumpUntil(delegate { return lServer != null; }));
                     lSender.SendNickSend(lServer, "bruno", "127.0.0.1");
                     Assert.True(FormHarness.PumpUntil(delegate { lock (lGot) return lGot.Contains("LAST"); }));
-                    lock (lGot) Assert.Equal(new[] { "Queen/Bohemian", "LAST" }, lGot);
+                    // A slash in the artist arrives as the look-alike division slash, the other fields whole.
+                    lock (lGot) Assert.Equal(new[] { "Queen|Bohemian|3.00 min|local", "AC\u2215DC|Highway|3.00 min|local", "LAST" }, lGot);
+
+                    // Two songs of one artist with a slash from the peer: each keeps its own row,
+                    // and removing the second removes that one.
+                    PlaylistItem[] lItems = new PlaylistItem[2];
+                    string[] lSongs = { "Thunderstruck", "Back In Black" };
+                    for (int i = 0; i < 2; i++)
+                    {
+                        lItems[i] = new PlaylistItem();
+                        lItems[i].Artist = "AC/DC";
+                        lItems[i].Song = lSongs[i];
+                        lItems[i].Duration = "4.00 min";
+                        lItems[i].NickServer = "bruno";
+                        lSender.SendPlaylistItemAdd(lServer, lItems[i]);
+                        Assert.True(FormHarness.PumpUntil(delegate { return lList.Items.Count == i + 3; }));
+                    }
+                    dxListBoxItem lRow = (dxListBoxItem)lList.Items[2];
+                    Assert.Equal("Thunderstruck / in streaming da bruno", lRow.FirstText + " / " + lRow.ThirdText);
+                    lSender.SendPLaylistItemRem(lServer, lItems[1]);
+                    Assert.True(FormHarness.PumpUntil(delegate { return lList.Items.Count == 3; }));
+                    Assert.Equal("Thunderstruck", ((dxListBoxItem)lList.Items[2]).FirstText);
                 }
                 finally
                 {
@@ -178,58 +201,6 @@ namespace Parsifal.Tests
                     Assert.Contains("PLAYLIST_ITEM_REM_REC{##}", lAnna.Text);
                     Assert.DoesNotContain("PLAYLIST_ITEM_ADD{##}", lAnna.Text);
                     Assert.DoesNotContain("PLAYLIST_ITEM_REM{##}", lAnna.Text);
-                }
-            });
-        }
-
-        [Fact]
-        public void SlashInArtistOrSong_TheOtherFieldsAndTheItemStayWholeBetweenPeers()
-        {
-            WithServer(delegate (Form1 aForm)
-            {
-                dxListboxEx lList = FormHarness.Field<dxListboxEx>(aForm, "dxListboxEx1");
-                AddRow(aForm, "AC/DC", "Highway");
-                protocolParserClient lParser = FormHarness.Field<protocolParserClient>(aForm, "iPClient");
-                ManageSendDataClient lSender = FormHarness.Field<ManageSendDataClient>(aForm, "iManageSendDataClient");
-                ManageParserClientEvent lEvents = FormHarness.Field<ManageParserClientEvent>(aForm, "iManageClientEvent");
-                PlaylistItem lGot = null;
-                Socket lServer = null;
-                lParser._OnWelcomeNick += delegate (Socket aRemote, string aMsg, eProtocolClientEvent aRes) { lServer = aRemote; };
-                lParser._OnPlaylistItem += delegate (PlaylistItem aItem, Socket aRemote, eProtocolClientEvent aRes) { lGot = aItem; };
-
-                dxTCPClient lClient = new dxTCPClient();
-                lClient._OnReceivedDataEvent += delegate (Socket aRemote, string aData) { lEvents.SendDataToParserClient(aData, aRemote); };
-                lClient.Initialize_socket("127.0.0.1", dxTCPServer.SERVER_PORT);
-                try
-                {
-                    Assert.True(FormHarness.PumpUntil(delegate { return lServer != null; }));
-                    lSender.SendNickSend(lServer, "bruno", "127.0.0.1");
-                    Assert.True(FormHarness.PumpUntil(delegate { return lGot != null; }));
-                    Assert.Equal("AC\u2215DC|Highway|3.00 min|local", lGot.Artist + "|" + lGot.Song + "|" + lGot.Duration + "|" + lGot.NickServer);
-
-                    // Two songs of one artist from the peer: each keeps its own row, and removing
-                    // the second removes that one.
-                    PlaylistItem[] lItems = new PlaylistItem[2];
-                    string[] lSongs = { "Thunderstruck", "Back In Black" };
-                    for (int i = 0; i < 2; i++)
-                    {
-                        lItems[i] = new PlaylistItem();
-                        lItems[i].Artist = "AC/DC";
-                        lItems[i].Song = lSongs[i];
-                        lItems[i].Duration = "4.00 min";
-                        lItems[i].NickServer = "bruno";
-                        lSender.SendPlaylistItemAdd(lServer, lItems[i]);
-                        Assert.True(FormHarness.PumpUntil(delegate { return lList.Items.Count == i + 2; }));
-                    }
-                    dxListBoxItem lRow = (dxListBoxItem)lList.Items[1];
-                    Assert.Equal("Thunderstruck / in streaming da bruno", lRow.FirstText + " / " + lRow.ThirdText);
-                    lSender.SendPLaylistItemRem(lServer, lItems[1]);
-                    Assert.True(FormHarness.PumpUntil(delegate { return lList.Items.Count == 2; }));
-                    Assert.Equal("Highway Thunderstruck", ((dxListBoxItem)lList.Items[0]).FirstText + " " + ((dxListBoxItem)lList.Items[1]).FirstText);
-                }
-                finally
-                {
-                    lClient.Close();
                 }
             });
         }
