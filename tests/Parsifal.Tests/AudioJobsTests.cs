@@ -12,8 +12,8 @@ using Xunit;
 namespace Parsifal.Tests
 {
     /// <summary>
-    /// PLAN jobs 12, 13 and 14 through Form1, and the fade and level rules of the mixer and the
-    /// audio engine (issue 7) those jobs rest on.
+    /// The Live button, the capture level with auto volume and the options through Form1, and the
+    /// fade and level rules of the mixer and the audio engine those rest on.
     /// </summary>
     public class AudioJobsTests
     {
@@ -67,7 +67,7 @@ namespace Parsifal.Tests
         }
         #endregion
 
-        #region Jobs
+        #region Through Form1
         [Fact]
         public void Job12_LiveButtonFadesMusicDownAndMicrophoneUpAndRightClickLatches()
         {

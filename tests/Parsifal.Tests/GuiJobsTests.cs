@@ -10,8 +10,8 @@ using Xunit;
 namespace Parsifal.Tests
 {
     /// <summary>
-    /// PLAN jobs 3, 7, 8, 9, 11 and 15 through Form1, and the drop index and reorder rules of the
-    /// playlist list (issue 6).
+    /// Dropping and dragging rows, the on-air button, the delete key, copying the URL and the credits
+    /// through Form1, and the drop index and reorder rules of the playlist list.
     /// </summary>
     public class GuiJobsTests
     {
@@ -91,7 +91,7 @@ namespace Parsifal.Tests
         }
         #endregion
 
-        #region Jobs
+        #region Through Form1
         [Fact]
         public void Job3_DroppedMp3IsInsertedWhereItLandsAndTxtIsLoggedAndSkipped()
         {

@@ -14,12 +14,12 @@ using Xunit;
 namespace Parsifal.Tests
 {
     /// <summary>
-    /// Jobs 16, 17 and 18 (feedback to the hub, internal peer server, peer client objects) and the
+    /// Feedback to the hub, the internal peer server and the peer client objects, and the
     /// rules of the server's protocol reactions and of its disconnect path.
     /// </summary>
     public class NetworkJobsTests
     {
-        #region Job tests
+        #region Through Form1
         [Fact]
         public void Job17_PeerGetsWelcomeThenPlaylistLastAndMalformedFrameIsOnlyLogged()
         {

@@ -11,8 +11,8 @@ using Xunit;
 namespace Parsifal.Tests
 {
     /// <summary>
-    /// PLAN jobs 2, 4, 5, 6 and 10 through Form1, and the rules of the playlist and peer model
-    /// (issue 4) those jobs rest on.
+    /// Adding songs and Live rows, starting and stopping the broadcast, Next and the listener count
+    /// through Form1, and the rules of the playlist and peer model those rest on.
     /// </summary>
     public class PlaylistJobsTests
     {
@@ -59,7 +59,7 @@ namespace Parsifal.Tests
         }
         #endregion
 
-        #region Jobs
+        #region Through Form1
         [Fact]
         public void Job2_AddSongsFillsRowsAndTheRolloverChain()
         {
