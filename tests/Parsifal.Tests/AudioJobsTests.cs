@@ -69,7 +69,7 @@ namespace Parsifal.Tests
 
         #region Through Form1
         [Fact]
-        public void Job12_LiveButtonFadesMusicDownAndMicrophoneUpAndRightClickLatches()
+        public void LiveButtonFadesMusicDownAndMicrophoneUpAndRightClickLatches()
         {
             FormHarness.OnForm("SOUNDCARD", delegate (Form1 aForm)
             {
@@ -96,7 +96,7 @@ namespace Parsifal.Tests
         }
 
         [Fact]
-        public void Job13_CaptureLevelMovesTheLiveRowMeterAndAutoVolumeLowersTheMusic()
+        public void CaptureLevelMovesTheLiveRowMeterAndAutoVolumeLowersTheMusic()
         {
             Dictionary<string, string> lSaved = SettingsFile();
             string lOldCapture = Environment.GetEnvironmentVariable(CaptureDevice.FILE_VARIABLE);
@@ -139,7 +139,7 @@ namespace Parsifal.Tests
         }
 
         [Fact]
-        public void Job14_OptionsShowTheSettingsAndApplyWritesThemAndSetsTheMixer()
+        public void OptionsShowTheSettingsAndApplyWritesThemAndSetsTheMixer()
         {
             Dictionary<string, string> lSaved = SettingsFile();
             try

@@ -93,7 +93,7 @@ namespace Parsifal.Tests
 
         #region Through Form1
         [Fact]
-        public void Job3_DroppedMp3IsInsertedWhereItLandsAndTxtIsLoggedAndSkipped()
+        public void DroppedMp3IsInsertedWhereItLandsAndTxtIsLoggedAndSkipped()
         {
             string[] lSongs = Songs("A", "B", "C");
             string lText = Path.Combine(MediaFiles.Folder(), "note.txt");
@@ -112,7 +112,7 @@ namespace Parsifal.Tests
         }
 
         [Fact]
-        public void Job7_OnAirButtonOfRow3PutsRow3OnAir()
+        public void OnAirButtonOfRow3PutsRow3OnAir()
         {
             string[] lSongs = Songs("A", "B", "C");
             FormHarness.OnFormWithHub("FILESOURCE", delegate (Form1 aForm)
@@ -128,7 +128,7 @@ namespace Parsifal.Tests
         }
 
         [Fact]
-        public void Job8_DraggedRowMovesAndTheRolloverChainFollows()
+        public void DraggedRowMovesAndTheRolloverChainFollows()
         {
             string[] lSongs = Songs("A", "B", "C");
             FormHarness.OnForm("FILESOURCE", delegate (Form1 aForm)
@@ -146,7 +146,7 @@ namespace Parsifal.Tests
         }
 
         [Fact]
-        public void Job9_DeleteKeyRemovesARowNotOnAirWithItsSourceAndLeavesTheOnAirRow()
+        public void DeleteKeyRemovesARowNotOnAirWithItsSourceAndLeavesTheOnAirRow()
         {
             string[] lSongs = Songs("A", "B", "C");
             FormHarness.OnFormWithHub("FILESOURCE", delegate (Form1 aForm)
@@ -182,7 +182,7 @@ namespace Parsifal.Tests
         }
 
         [Fact]
-        public void Job11_CopyButtonPutsTheUrlOnTheClipboardAndNothingWhenEmpty()
+        public void CopyButtonPutsTheUrlOnTheClipboardAndNothingWhenEmpty()
         {
             FormHarness.OnFormWithHub("FILESOURCE", delegate (Form1 aForm)
             {
@@ -206,7 +206,7 @@ namespace Parsifal.Tests
         }
 
         [Fact]
-        public void Job15_CreditsFadeInOverTheListAndChiudiFadesThemOut()
+        public void CreditsFadeInOverTheListAndChiudiFadesThemOut()
         {
             FormHarness.OnForm("SOUNDCARD", delegate (Form1 aForm)
             {

@@ -21,7 +21,7 @@ namespace Parsifal.Tests
     {
         #region Through Form1
         [Fact]
-        public void Job17_PeerGetsWelcomeThenPlaylistLastAndMalformedFrameIsOnlyLogged()
+        public void PeerGetsWelcomeThenPlaylistLastAndMalformedFrameIsOnlyLogged()
         {
             WithServer(delegate (Form1 aForm)
             {
@@ -39,7 +39,7 @@ namespace Parsifal.Tests
         }
 
         [Fact]
-        public void Job18_PeerOfForm1ClientObjectsGetsThePlaylistAsParserEvents()
+        public void PeerOfForm1ClientObjectsGetsThePlaylistAsParserEvents()
         {
             WithServer(delegate (Form1 aForm)
             {
@@ -94,7 +94,7 @@ namespace Parsifal.Tests
         }
 
         [Fact]
-        public void Job16_CommentGoesToTheHubAndAFailedCallShowsTheWarning()
+        public void CommentGoesToTheHubAndAFailedCallShowsTheWarning()
         {
             File.Delete(RadioHubServer.MAIL_FILE);
             RadioHubServer lHub = new RadioHubServer();

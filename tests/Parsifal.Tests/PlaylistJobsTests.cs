@@ -61,7 +61,7 @@ namespace Parsifal.Tests
 
         #region Through Form1
         [Fact]
-        public void Job2_AddSongsFillsRowsAndTheRolloverChain()
+        public void AddSongsFillsRowsAndTheRolloverChain()
         {
             string lTagged = MediaFiles.Mp3("tagged.mp3", 65, "Artist A", "Title A");
             string lNamed = MediaFiles.Mp3("Artist B - Title B.mp3", 7);
@@ -91,7 +91,7 @@ namespace Parsifal.Tests
         }
 
         [Fact]
-        public void Job4_AddLiveMakesAnOrangeRowAndADeviceSource()
+        public void AddLiveMakesAnOrangeRowAndADeviceSource()
         {
             FormHarness.OnFormWithHub("FILESOURCE", delegate (Form1 aForm)
             {
@@ -107,7 +107,7 @@ namespace Parsifal.Tests
         }
 
         [Fact]
-        public void Job5_StartAndStopBroadcast()
+        public void StartAndStopBroadcast()
         {
             FormHarness.OnFormWithHub("FILESOURCE", delegate (Form1 aForm)
             {
@@ -139,7 +139,7 @@ namespace Parsifal.Tests
         }
 
         [Fact]
-        public void Job6_NextPutsTheNextRowOnAir()
+        public void NextPutsTheNextRowOnAir()
         {
             string lFirst = MediaFiles.Mp3("Artist D - Title D.mp3", 7);
             string lSecond = MediaFiles.Mp3("Artist E - Title E.mp3", 8);
@@ -159,7 +159,7 @@ namespace Parsifal.Tests
         }
 
         [Fact]
-        public void Job10_ListenerCountFollowsListeners()
+        public void ListenerCountFollowsListeners()
         {
             FormHarness.OnFormWithHub("FILESOURCE", delegate (Form1 aForm)
             {

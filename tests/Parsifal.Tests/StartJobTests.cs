@@ -6,7 +6,7 @@ namespace Parsifal.Tests
     public class StartJobTests
     {
         [Fact]
-        public void Job1_StartShowsTheMainWindowWithSettingsAndLog()
+        public void StartShowsTheMainWindowWithSettingsAndLog()
         {
             FormHarness.OnFormWithHub("SOUNDCARD", delegate (Form1 aForm)
             {
