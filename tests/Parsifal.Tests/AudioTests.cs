@@ -15,7 +15,7 @@ namespace Parsifal.Tests
     /// The Live button, the capture level with auto volume and the options through Form1, and the
     /// fade and level rules of the mixer and the audio engine those rest on.
     /// </summary>
-    public class AudioJobsTests
+    public class AudioTests
     {
         #region Helpers
         private static int Setting(string aKey)

@@ -13,7 +13,7 @@ namespace Parsifal.Tests
     /// Dropping and dragging rows, the on-air button, the delete key, copying the URL and the credits
     /// through Form1, and the drop index and reorder rules of the playlist list.
     /// </summary>
-    public class GuiJobsTests
+    public class GuiTests
     {
         #region Helpers
         private static dxListboxEx Rows(Form1 aForm) { return FormHarness.Field<dxListboxEx>(aForm, "dxListboxEx1"); }

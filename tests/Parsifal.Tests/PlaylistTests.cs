@@ -14,7 +14,7 @@ namespace Parsifal.Tests
     /// Adding songs and Live rows, starting and stopping the broadcast, Next and the listener count
     /// through Form1, and the rules of the playlist and peer model those rest on.
     /// </summary>
-    public class PlaylistJobsTests
+    public class PlaylistTests
     {
         #region Helpers
         private static dxListboxEx Rows(Form1 aForm)

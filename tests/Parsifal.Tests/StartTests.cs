@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Parsifal.Tests
 {
-    public class StartJobTests
+    public class StartTests
     {
         [Fact]
         public void StartShowsTheMainWindowWithSettingsAndLog()

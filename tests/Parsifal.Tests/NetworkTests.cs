@@ -17,7 +17,7 @@ namespace Parsifal.Tests
     /// Feedback to the hub, the internal peer server and the peer client objects, and the
     /// rules of the server's protocol reactions and of its disconnect path.
     /// </summary>
-    public class NetworkJobsTests
+    public class NetworkTests
     {
         #region Through Form1
         [Fact]
