@@ -249,8 +249,8 @@ namespace Parsifal
 
                 dxListboxEx1._OnDeleteItem += new Parsifal.GUI.dxListboxEx.OnDeleteItem(dxListboxEx1__OnDeleteItem);
                 dxListboxEx1._OnChangeOrderPlaylistItem += new Parsifal.GUI.dxListboxEx.OnChangeOrderPlaylistItem(dxListboxEx1__OnChangeOrderPlaylistItem);
-                dxListboxEx1._OnLunchErrorFromPlaylistItem += new Parsifal.GUI.dxListboxEx.OnLunchErrorFromPlaylistItem(dxListboxEx1__OnLunchErrorFromPlaylistItem);
-                dxListboxEx1._OnLunchOnAirItem += new Parsifal.GUI.dxListboxEx.OnLunchOnAirItem(dxListboxEx1__OnLunchOnAirItem);
+                dxListboxEx1._OnLaunchErrorFromPlaylistItem += new Parsifal.GUI.dxListboxEx.OnLaunchErrorFromPlaylistItem(dxListboxEx1__OnLunchErrorFromPlaylistItem);
+                dxListboxEx1._OnLaunchOnAirItem += new Parsifal.GUI.dxListboxEx.OnLaunchOnAirItem(dxListboxEx1__OnLunchOnAirItem);
                 dxListboxEx1._OnDraggedFileFromExtern += new Parsifal.GUI.dxListboxEx.OnDraggedFileFromExtern(dxListboxEx1__OnDraggedFileFromExtern);
 
 

@@ -51,8 +51,8 @@ namespace Parsifal.GUI
 
         public delegate void OnDeleteItem(dxListBoxItem aItem);
         public delegate void OnChangeOrderPlaylistItem(dxListBoxItem aDragged, dxListBoxItem aInFront);
-        public delegate void OnLunchErrorFromPlaylistItem(Exception aError);
-        public delegate void OnLunchOnAirItem(dxListBoxItem aItem);
+        public delegate void OnLaunchErrorFromPlaylistItem(Exception aError);
+        public delegate void OnLaunchOnAirItem(dxListBoxItem aItem);
         public delegate void OnDraggedFileFromExtern(object[] aFiles, int aIndexInFrontOf);
 
         /// <summary>
@@ -67,11 +67,11 @@ namespace Parsifal.GUI
         /// <summary>
         /// Raised with any exception caught inside the control's own handlers.
         /// </summary>
-        public event OnLunchErrorFromPlaylistItem _OnLunchErrorFromPlaylistItem;
+        public event OnLaunchErrorFromPlaylistItem _OnLaunchErrorFromPlaylistItem;
         /// <summary>
         /// Raised by a row's on-air button.
         /// </summary>
-        public event OnLunchOnAirItem _OnLunchOnAirItem;
+        public event OnLaunchOnAirItem _OnLaunchOnAirItem;
         /// <summary>
         /// Raised when files are dropped from outside: aIndexInFrontOf is the row the drop lands
         /// before, -1 after the last row.
@@ -161,9 +161,9 @@ namespace Parsifal.GUI
             this.ItemHeight = mMarginTop + this.Font.Height + mFontSecondText.Height;
         }
 
-        private void LunchError(Exception aError)
+        private void LaunchError(Exception aError)
         {
-            if (_OnLunchErrorFromPlaylistItem != null) { _OnLunchErrorFromPlaylistItem(aError); }
+            if (_OnLaunchErrorFromPlaylistItem != null) { _OnLaunchErrorFromPlaylistItem(aError); }
         }
 
         #region Painting
@@ -189,7 +189,7 @@ namespace Parsifal.GUI
             }
             catch (Exception xpt)
             {
-                LunchError(xpt);
+                LaunchError(xpt);
             }
             base.OnSelectedIndexChanged(e);
         }
@@ -304,7 +304,7 @@ namespace Parsifal.GUI
             }
             catch (Exception xpt)
             {
-                LunchError(xpt);
+                LaunchError(xpt);
             }
         }
 
@@ -477,7 +477,7 @@ namespace Parsifal.GUI
                 }
                 catch (Exception xpt)
                 {
-                    LunchError(xpt);
+                    LaunchError(xpt);
                 }
             }
         }
@@ -539,7 +539,7 @@ namespace Parsifal.GUI
             dxListBoxItem lItem = (dxListBoxItem)this.Items[lIndex];
             if (mShowOnAirButton && GetOnAirButtonRect(lIndex).Contains(aClientPoint))
             {
-                if (_OnLunchOnAirItem != null) { _OnLunchOnAirItem(lItem); }
+                if (_OnLaunchOnAirItem != null) { _OnLaunchOnAirItem(lItem); }
                 return true;
             }
             if (mShowDeleteButton && GetDeleteButtonRect(lIndex).Contains(aClientPoint))
@@ -573,7 +573,7 @@ namespace Parsifal.GUI
             }
             catch (Exception xpt)
             {
-                LunchError(xpt);
+                LaunchError(xpt);
             }
         }
 
@@ -591,7 +591,7 @@ namespace Parsifal.GUI
             }
             catch (Exception xpt)
             {
-                LunchError(xpt);
+                LaunchError(xpt);
             }
         }
 
@@ -626,7 +626,7 @@ namespace Parsifal.GUI
             }
             catch (Exception xpt)
             {
-                LunchError(xpt);
+                LaunchError(xpt);
             }
         }
 
@@ -639,7 +639,7 @@ namespace Parsifal.GUI
             }
             catch (Exception xpt)
             {
-                LunchError(xpt);
+                LaunchError(xpt);
             }
         }
 
@@ -792,7 +792,7 @@ namespace Parsifal.GUI
             }
             catch (Exception xpt)
             {
-                LunchError(xpt);
+                LaunchError(xpt);
             }
         }
 
@@ -811,7 +811,7 @@ namespace Parsifal.GUI
             }
             catch (Exception xpt)
             {
-                LunchError(xpt);
+                LaunchError(xpt);
             }
         }
 
