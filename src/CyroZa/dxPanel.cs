@@ -486,11 +486,11 @@ namespace CyroZa
             {
                 orig_text = text.Substring(prevText,temp-prevText);
                 int indexFine = text.IndexOf(">", temp);
-                string stube = "";
+                string fontSizeString = "";
                 if (indexFine != -1)
                 {
                     temp = temp + 2;
-                    stube = text.Substring(temp,indexFine-temp);
+                    fontSizeString = text.Substring(temp,indexFine-temp);
                 }
                 else
                 {
@@ -500,7 +500,7 @@ namespace CyroZa
                 }
                 // The tag value is used both for the font and as the emSize passed to AddString.
                 // It must be a plain integer, and Convert.ToInt32 throws on anything else.
-                int fontSizeInt = Convert.ToInt32(stube);
+                int fontSizeInt = Convert.ToInt32(fontSizeString);
                 Font fontUsed = new Font(new FontFamily( "Arial"),fontSizeInt, FontStyle.Regular);
                 PointF aPoint = PointAlignForText(orig_text, fontUsed);
                 aPoint.Y += verticalPosition;
