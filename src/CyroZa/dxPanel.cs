@@ -249,9 +249,7 @@ namespace CyroZa
                     // The gradient rectangle is made one pixel taller than the path. This way the
                     // last row of the path still falls inside the brush rectangle.
                     n_shineRect.Height += 1;
-                    int alpha = 153;
-                    // The 153 above is always replaced by the current animated shine opacity.
-                    alpha = mTempShineOpacity;
+                    int alpha = mTempShineOpacity;
                     using (LinearGradientBrush shineBrush = new LinearGradientBrush(n_shineRect, Color.FromArgb(alpha, aColorShine), Color.FromArgb(alpha/3, aColorShine), LinearGradientMode.Vertical))
                     {
                         g.FillPath(shineBrush, shinePath);
