@@ -232,7 +232,7 @@ namespace CyroZa
                 mPenOut.Dispose();
                 gPathCircleCircleInBorder.Dispose();
                 mPenIn.Dispose();
-                mGradientPath.Dispose();
+                mGradientBrush.Dispose();
                 mPenGradient.Dispose();
                 gPathShine.Dispose();
                 lBrush.Dispose();
@@ -260,8 +260,8 @@ namespace CyroZa
             #region Draw LinearGradient
 
             //Gradient to CircleButton
-            mGradientPath = new LinearGradientBrush(new Point(r2.Width / 2, 0), new Point(r2.Width / 2, r2.Height + 3), Color.FromArgb(mOpacityLinearGradient, mFirstColorGradientBrush), Color.FromArgb(mOpacityLinearGradient, mLastColorGradientBrush));
-            mPenGradient = new Pen(mGradientPath);
+            mGradientBrush = new LinearGradientBrush(new Point(r2.Width / 2, 0), new Point(r2.Width / 2, r2.Height + 3), Color.FromArgb(mOpacityLinearGradient, mFirstColorGradientBrush), Color.FromArgb(mOpacityLinearGradient, mLastColorGradientBrush));
+            mPenGradient = new Pen(mGradientBrush);
 
             #endregion
 
@@ -287,7 +287,7 @@ namespace CyroZa
 
         private Pen mPenIn;
 
-        private LinearGradientBrush mGradientPath;
+        private LinearGradientBrush mGradientBrush;
 
         private Pen mPenGradient;
 
@@ -443,7 +443,7 @@ namespace CyroZa
             }
             if (mUseLinearGradientBrush)
             {
-                mGraphics.FillPath(mGradientPath, gPathCircleCircleInBorder);
+                mGraphics.FillPath(mGradientBrush, gPathCircleCircleInBorder);
             }
 
             Rectangle r = r3;
