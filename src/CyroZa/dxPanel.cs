@@ -527,7 +527,7 @@ namespace CyroZa
                 GraphicsPath tempPath = new GraphicsPath();
                 // The path is built from the font family and size alone, and style 0 means
                 // regular.
-                tempPath.AddString(orig_text, fontUsed.FontFamily,0,fontSizeInt , aPoint, StringFormat.GenericDefault);
+                tempPath.AddString(orig_text, fontUsed.FontFamily,(int)FontStyle.Regular,fontSizeInt , aPoint, StringFormat.GenericDefault);
                 fontUsed.Dispose();
                 fontUsed.FontFamily.Dispose();
 
@@ -552,7 +552,7 @@ namespace CyroZa
             GRAPH_PLUS temp_gr;
             temp_gr = new GRAPH_PLUS();
             GraphicsPath tempPath = new GraphicsPath();
-            tempPath.AddString(mText, FontText.FontFamily,0, this.Font.Size, new Point(10, 10), StringFormat.GenericDefault);
+            tempPath.AddString(mText, FontText.FontFamily,(int)FontStyle.Regular, this.Font.Size, new Point(10, 10), StringFormat.GenericDefault);
 
             temp_gr.graph = tempPath;
             temp_gr.color =   this.ForeColor.Name;
