@@ -249,9 +249,7 @@ namespace CyroZa
                     // The gradient rectangle is made one pixel taller than the path. This way the
                     // last row of the path still falls inside the brush rectangle.
                     n_shineRect.Height += 1;
-                    int alpha = 153;
-                    // The 153 above is always replaced by the current animated shine opacity.
-                    alpha = mTempShineOpacity;
+                    int alpha = mTempShineOpacity;
                     using (LinearGradientBrush shineBrush = new LinearGradientBrush(n_shineRect, Color.FromArgb(alpha, aColorShine), Color.FromArgb(alpha/3, aColorShine), LinearGradientMode.Vertical))
                     {
                         g.FillPath(shineBrush, shinePath);
@@ -486,11 +484,11 @@ namespace CyroZa
             {
                 orig_text = text.Substring(prevText,temp-prevText);
                 int indexFine = text.IndexOf(">", temp);
-                string stube = "";
+                string fontSizeString = "";
                 if (indexFine != -1)
                 {
                     temp = temp + 2;
-                    stube = text.Substring(temp,indexFine-temp);
+                    fontSizeString = text.Substring(temp,indexFine-temp);
                 }
                 else
                 {
@@ -500,7 +498,7 @@ namespace CyroZa
                 }
                 // The tag value is used both for the font and as the emSize passed to AddString.
                 // It must be a plain integer, and Convert.ToInt32 throws on anything else.
-                int fontSizeInt = Convert.ToInt32(stube);
+                int fontSizeInt = Convert.ToInt32(fontSizeString);
                 Font fontUsed = new Font(new FontFamily( "Arial"),fontSizeInt, FontStyle.Regular);
                 PointF aPoint = PointAlignForText(orig_text, fontUsed);
                 aPoint.Y += verticalPosition;
@@ -529,7 +527,7 @@ namespace CyroZa
                 GraphicsPath tempPath = new GraphicsPath();
                 // The path is built from the font family and size alone, and style 0 means
                 // regular.
-                tempPath.AddString(orig_text, fontUsed.FontFamily,0,fontSizeInt , aPoint, StringFormat.GenericDefault);
+                tempPath.AddString(orig_text, fontUsed.FontFamily,(int)FontStyle.Regular,fontSizeInt , aPoint, StringFormat.GenericDefault);
                 fontUsed.Dispose();
                 fontUsed.FontFamily.Dispose();
 
@@ -554,7 +552,7 @@ namespace CyroZa
             GRAPH_PLUS temp_gr;
             temp_gr = new GRAPH_PLUS();
             GraphicsPath tempPath = new GraphicsPath();
-            tempPath.AddString(mText, FontText.FontFamily,0, this.Font.Size, new Point(10, 10), StringFormat.GenericDefault);
+            tempPath.AddString(mText, FontText.FontFamily,(int)FontStyle.Regular, this.Font.Size, new Point(10, 10), StringFormat.GenericDefault);
 
             temp_gr.graph = tempPath;
             temp_gr.color =   this.ForeColor.Name;
