@@ -103,10 +103,9 @@ namespace torveRio
         {
             try
             {
-                // This buffer is replaced by the encoded bytes, so the length sent is exactly the
+                // The buffer holds only the encoded bytes, so the length sent is exactly the
                 // UTF-8 size of the data.
-                byte[] dataout = new byte[SIZE_BUFFER_IN];
-                dataout = Encoding.UTF8.GetBytes(data);
+                byte[] dataout = Encoding.UTF8.GetBytes(data);
                 iClient.BeginSend(dataout, 0, dataout.Length, SocketFlags.None, new AsyncCallback(OnSentData), iClient);
             }
             catch (Exception ex)
