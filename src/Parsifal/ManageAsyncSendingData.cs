@@ -29,9 +29,8 @@ namespace Parsifal
             
             try
             {
-                // The 1024-byte array is replaced at once by the converted array, so a message is
-                // not limited to that size.
-                bData = new byte[bufferDataReader];
+                // The converted array is sent whole, so a message is not limited to
+                // bufferDataReader bytes.
                 bData = iUtility.ConvertStringToBye(data);
                 // bData is an instance field, so overlapping calls on the same object overwrite
                 // the reference while an earlier send may still be pending.
