@@ -110,9 +110,9 @@ namespace Parsifal
         }
 
         /// <summary>
-        /// The from and to values are not included in the log line.
+        /// The msg and nick values are not included in the log line.
         /// </summary>
-        void iProtocolParserClient__OnMessageReceived(string from, string to, Socket remote, eProtocolClientEvent iRes)
+        void iProtocolParserClient__OnMessageReceived(string msg, string nick, Socket remote, eProtocolClientEvent iRes)
         {
             iUtility.LogEvent("MANAGE PARSER CLIENT: Lanciato l'evento OnMessageReceived!", NLog.LogLevel.Info); 
         }
