@@ -24,12 +24,12 @@ namespace Parsifal
         private Utility iUtility;
         private MNPLAYLIST_STREAM_STATE mState;
 
-        private OnActivateSong an;
-        private OnDeactivatedSong ao;
-        private OnChangeBroadServer ap;
-        private OnEndedPlaylist aq;
-        private OnChangedPlaylist ar;
-        private OnCompletedInsertedElement at;
+        private OnActivateSong mOnActivatedSong;
+        private OnDeactivatedSong mOnDeactivatedSong;
+        private OnChangeBroadServer mOnChangeBroadServer;
+        private OnEndedPlaylist mOnEndedPlaylist;
+        private OnChangedPlaylist mOnChangedPlaylist;
+        private OnCompletedInsertedElement mOnCompletedInsertedElement;
 
         
         #endregion
@@ -71,14 +71,14 @@ namespace Parsifal
             {
                 lock (this)
                 {
-                    an += value;
+                    mOnActivatedSong += value;
                 }
             }
             remove
             {
                 lock (this)
                 {
-                    an -= value;
+                    mOnActivatedSong -= value;
                 }
             }
         }
@@ -93,14 +93,14 @@ namespace Parsifal
             {
                 lock (this)
                 {
-                    ao += value;
+                    mOnDeactivatedSong += value;
                 }
             }
             remove
             {
                 lock (this)
                 {
-                    ao -= value;
+                    mOnDeactivatedSong -= value;
                 }
             }
         }
@@ -114,14 +114,14 @@ namespace Parsifal
             {
                 lock (this)
                 {
-                    ap += value;
+                    mOnChangeBroadServer += value;
                 }
             }
             remove
             {
                 lock (this)
                 {
-                    ap -= value;
+                    mOnChangeBroadServer -= value;
                 }
             }
         }
@@ -135,14 +135,14 @@ namespace Parsifal
             {
                 lock (this)
                 {
-                    aq += value;
+                    mOnEndedPlaylist += value;
                 }
             }
             remove
             {
                 lock (this)
                 {
-                    aq -= value;
+                    mOnEndedPlaylist -= value;
                 }
             }
         }
@@ -161,14 +161,14 @@ namespace Parsifal
             {
                 lock (this)
                 {
-                    ar += value;
+                    mOnChangedPlaylist += value;
                 }
             }
             remove
             {
                 lock (this)
                 {
-                    ar -= value;
+                    mOnChangedPlaylist -= value;
                 }
             }
         }
@@ -182,14 +182,14 @@ namespace Parsifal
             {
                 lock (this)
                 {
-                    at += value;
+                    mOnCompletedInsertedElement += value;
                 }
             }
             remove
             {
                 lock (this)
                 {
-                    at -= value;
+                    mOnCompletedInsertedElement -= value;
                 }
             }
         }
@@ -369,9 +369,9 @@ namespace Parsifal
 
                 // Raised after the item is in the collection, so handlers can already find it
                 // there.
-                if (ar != null)
+                if (mOnChangedPlaylist != null)
                 {
-                    ar(aItem, MNPLAYLIST_CHANGE_ACTION.MNPLAYLIST_ADD_ITEM,-1);
+                    mOnChangedPlaylist(aItem, MNPLAYLIST_CHANGE_ACTION.MNPLAYLIST_ADD_ITEM,-1);
                 }
             }
             catch (System.Exception)
@@ -410,9 +410,9 @@ namespace Parsifal
                         break;
                 }
                 iPlaylistCollection.AddElementToCollection(item);
-                if (ar != null)
+                if (mOnChangedPlaylist != null)
                 {
-                    ar(item, MNPLAYLIST_CHANGE_ACTION.MNPLAYLIST_ADD_ITEM, aIndex);
+                    mOnChangedPlaylist(item, MNPLAYLIST_CHANGE_ACTION.MNPLAYLIST_ADD_ITEM, aIndex);
                 }
                 return item;
             }
@@ -427,9 +427,9 @@ namespace Parsifal
             // Removes by the item's Index, not by reference. Listeners are told even if no element
             // had that Index.
             iPlaylistCollection.RemoveElementToCollection(aItem.Index);
-            if (ar != null)
+            if (mOnChangedPlaylist != null)
             {
-                ar(aItem, MNPLAYLIST_CHANGE_ACTION.MNPLAYLIST_REMOVE_ITEM, -1);
+                mOnChangedPlaylist(aItem, MNPLAYLIST_CHANGE_ACTION.MNPLAYLIST_REMOVE_ITEM, -1);
             }
         }
 
@@ -640,9 +640,9 @@ namespace Parsifal
                 PlaylistItem pli = iPlaylistCollection.GetPlaylistItem(iIndex, sSourceGroup, PhysicalPath );
                 pli.isActive = true;
 
-                if (an != null)
+                if (mOnActivatedSong != null)
                 {
-                    an(pli, pli.Type);
+                    mOnActivatedSong(pli, pli.Type);
                 }
                 iUtility.LogEvent("MANAGE PLAYLIST S : Enter OnSourceStateStart :: dati " + pli.PhysicalPath, LogLevel.Info);
 
@@ -671,9 +671,9 @@ namespace Parsifal
                 PlaylistItem pli = iPlaylistCollection.GetPlaylistItem(iIndex, sSourceGroup, PhysicalPath);
                 pli.isActive = false;
 
-                if (ao != null)
+                if (mOnDeactivatedSong != null)
                 {
-                    ao(pli, pli.Type);
+                    mOnDeactivatedSong(pli, pli.Type);
                 }
                 iUtility.LogEvent("MANAGE PLAYLIST S : Enter OnSourceStateStop :: dati " + pli.PhysicalPath, LogLevel.Info);
             }
@@ -696,9 +696,9 @@ namespace Parsifal
                 if (pli != null)
                 {
                     pli.isActive = false;
-                    if (ao != null)
+                    if (mOnDeactivatedSong != null)
                     {
-                        ao(pli, pli.Type);
+                        mOnDeactivatedSong(pli, pli.Type);
                     }
                 }
             }
@@ -755,9 +755,9 @@ namespace Parsifal
                         // been reported.
                         iManageEncoder.AddMediaSourceToEncoderCollection(itm);
                         iUtility.LogEvent("Post ADd M;edia");
-                        if (at != null)
+                        if (mOnCompletedInsertedElement != null)
                         {
-                            at();
+                            mOnCompletedInsertedElement();
                         }
                         iUtility.LogEvent("MANAGE PLAYLIST :: aggiunto nuovo playlist alla collection : dati " + itm.Artist + " " + itm.Song + " " + itm.PhysicalPath + " " + itm.GroupName, LogLevel.Info);
                         newPlItem = itm;
@@ -792,9 +792,9 @@ namespace Parsifal
                     if (file != "")
                     {
                         PlaylistItem itm = AddPlaylistItem(file, MNPLAYLIST_TYPE_REQUESTED.MNPLAYLIST_TYPE_LOCAL, -1);
-                        if (at != null)
+                        if (mOnCompletedInsertedElement != null)
                         {
-                            at();
+                            mOnCompletedInsertedElement();
                         }
                         iUtility.LogEvent("MANAGE PLAYLIST EX:: aggiunto nuovo playlist alla collection : dati " + itm.Artist + " " + itm.Song + " " + itm.PhysicalPath+ " " + itm.GroupName, LogLevel.Info);
                         newPlItem = itm;
