@@ -32,7 +32,7 @@ namespace Parsifal
                 // The 1024-byte array is replaced at once by the converted array, so a message is
                 // not limited to that size.
                 bData = new byte[bufferDataReader];
-                bData = iUtility.ConvertStringToBye(data);
+                bData = iUtility.ConvertStringToByte(data);
                 // bData is an instance field, so overlapping calls on the same object overwrite
                 // the reference while an earlier send may still be pending.
                 aClient.BeginSend(bData, 0, bData.Length, SocketFlags.None, new AsyncCallback(OnSendedData),aClient);

@@ -30,8 +30,8 @@ namespace Parsifal
                 // The receiving side cuts the nick at the first "/", so a nick containing "/"
                 // would be split wrongly there; nothing is escaped here.
                 comandString = comandString + nick + "/" + addr + "##";
-                msg = iUtility.ConvertStringToBye(comandString);
-                // The bytes come from Utility.ConvertStringToBye, so the peer has to decode with
+                msg = iUtility.ConvertStringToByte(comandString);
+                // The bytes come from Utility.ConvertStringToByte, so the peer has to decode with
                 // the same encoding.
                 remote.Send(msg);
                iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendNickSend : dati " + comandString, NLog.LogLevel.Info);
@@ -51,7 +51,7 @@ namespace Parsifal
             {
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendConnectoRec : enter", NLog.LogLevel.Info);
                 string comandString = eWordCodeForProtocol.mConnectToRec + "{##}";
-                byte[] msg = iUtility.ConvertStringToBye(comandString);
+                byte[] msg = iUtility.ConvertStringToByte(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendConnecttoResc : dati  " + comandString, NLog.LogLevel.Info);
             }// end try
@@ -72,7 +72,7 @@ namespace Parsifal
             {
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendCreateServerRec : enter", NLog.LogLevel.Info);
                 string comandString = eWordCodeForProtocol.mCreateServerRec + "{##}";
-                byte[] msg = iUtility.ConvertStringToBye(comandString);
+                byte[] msg = iUtility.ConvertStringToByte(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendCreateServer : dati  " + comandString, NLog.LogLevel.Info);
             }// end try
@@ -93,7 +93,7 @@ namespace Parsifal
                 // This matches the MSG_SEND parser: the nick must not contain "/", and any "##"
                 // inside msg ends the message early on the receiving side.
                 comandString = comandString + nick + "/" + msg + "##";
-                msg_b = iUtility.ConvertStringToBye(comandString);
+                msg_b = iUtility.ConvertStringToByte(comandString);
                 remote.Send(msg_b);
                 // Unlike the other send methods this one logs no "enter" line, so only a
                 // successful send leaves a trace.
@@ -113,7 +113,7 @@ namespace Parsifal
             {
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendMessageReceived : enter", NLog.LogLevel.Info);
                 string comandString = eWordCodeForProtocol.mMsgSendRec + "{##}";
-                byte[] msg = iUtility.ConvertStringToBye(comandString);
+                byte[] msg = iUtility.ConvertStringToByte(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendMessageReceived : dati  " + comandString, NLog.LogLevel.Info);
             
@@ -131,7 +131,7 @@ namespace Parsifal
             {
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPlaylistITemRec : enter", NLog.LogLevel.Info);
                 string comandString = eWordCodeForProtocol.mPlaylistItemRec + "{##}";
-                byte[] msg = iUtility.ConvertStringToBye(comandString);
+                byte[] msg = iUtility.ConvertStringToByte(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPlaylistITemRec : dati  " + comandString, NLog.LogLevel.Info);
             
@@ -158,7 +158,7 @@ namespace Parsifal
                 // division slash U+2215, which the receiver does not split on, so no later field is
                 // shifted.
                 comandString =   comandString + iUtility.ProtocolField(aItem.Artist) + "/" + iUtility.ProtocolField(aItem.Song)+"/" +aItem.Duration+"/" +aItem.NickServer+ "##";
-                msg = iUtility.ConvertStringToBye(comandString);
+                msg = iUtility.ConvertStringToByte(comandString);
                 remote.Send(msg);
                 // This log call passes no level, unlike the others in this class, so the level
                 // comes from the Utility.LogEvent overload.
@@ -184,7 +184,7 @@ namespace Parsifal
                 // Uses the same four-field layout as the add frame, so the receiver parses both
                 // with one routine.
                 comandString = comandString + iUtility.ProtocolField(aItem.Artist) + "/" + iUtility.ProtocolField(aItem.Song) + "/" + aItem.Duration +"/"+aItem.NickServer+ "##";
-                msg = iUtility.ConvertStringToBye(comandString);
+                msg = iUtility.ConvertStringToByte(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPLaylistItemRem : dati  " + comandString, NLog.LogLevel.Info);
       
@@ -205,7 +205,7 @@ namespace Parsifal
             {
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPlaylistITemAddRec : enter", NLog.LogLevel.Info);
                 string comandString = eWordCodeForProtocol.mPLaylistItemAddRec + "{##}";
-                byte[] msg = iUtility.ConvertStringToBye(comandString);
+                byte[] msg = iUtility.ConvertStringToByte(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPlaylistITemAddRec : dati  " + comandString, NLog.LogLevel.Info);
             
@@ -224,7 +224,7 @@ namespace Parsifal
             {
                  iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPlaylistITemRemRec : enter", NLog.LogLevel.Info);
                 string comandString = eWordCodeForProtocol.mPlaylistItemRemRec + "{##}";
-                byte[] msg = iUtility.ConvertStringToBye(comandString);
+                byte[] msg = iUtility.ConvertStringToByte(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPlaylistITemRemRec : dati  " + comandString, NLog.LogLevel.Info);
             
@@ -247,7 +247,7 @@ namespace Parsifal
             {
                   iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPlaylistITemLastRec : enter", NLog.LogLevel.Info);
                 string comandString = eWordCodeForProtocol.mPlaylistItemLastRec + "{##}";
-                byte[] msg = iUtility.ConvertStringToBye(comandString);
+                byte[] msg = iUtility.ConvertStringToByte(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendPlaylistITemLastRec : dati  " + comandString, NLog.LogLevel.Info);
             
@@ -269,7 +269,7 @@ namespace Parsifal
             {
                   iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendSongActive : enter", NLog.LogLevel.Info);
                 string comandString = eWordCodeForProtocol.mSongActiveRec + "{##}";
-                byte[] msg = iUtility.ConvertStringToBye(comandString);
+                byte[] msg = iUtility.ConvertStringToByte(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendSongActive : dati  " + comandString, NLog.LogLevel.Info);
             
@@ -288,7 +288,7 @@ namespace Parsifal
             {
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendSpeackerOffRec : enter", NLog.LogLevel.Info);
                 string comandString = eWordCodeForProtocol.mSpeackerOffRec + "{##}";
-                byte[] msg = iUtility.ConvertStringToBye(comandString);
+                byte[] msg = iUtility.ConvertStringToByte(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendSpeackerOffRec : dati  " + comandString, NLog.LogLevel.Info);
             
@@ -307,7 +307,7 @@ namespace Parsifal
             {
                   iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendSpeackerOnRec : enter", NLog.LogLevel.Info);
                 string comandString = eWordCodeForProtocol.mSpeackerOnRec + "{##}";
-                byte[] msg = iUtility.ConvertStringToBye(comandString);
+                byte[] msg = iUtility.ConvertStringToByte(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendSpeackerOnRec : dati  " + comandString, NLog.LogLevel.Info);
             
@@ -326,7 +326,7 @@ namespace Parsifal
             {
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendStopServerRec : enter", NLog.LogLevel.Info);
                 string comandString = eWordCodeForProtocol.mStopServerRec + "{##}";
-                byte[] msg = iUtility.ConvertStringToBye(comandString);
+                byte[] msg = iUtility.ConvertStringToByte(comandString);
                 remote.Send(msg);
                 iUtility.LogEvent("MANAGE SEND DATA CLIENT : fx SendStopServerRec : dati  " + comandString, NLog.LogLevel.Info);
 

@@ -65,7 +65,7 @@ namespace Parsifal
            logger.Debug(data);
        }
 
-       public byte[] ConvertStringToBye(string data)
+       public byte[] ConvertStringToByte(string data)
        {
            byte[] dato = new byte[1024];
 
