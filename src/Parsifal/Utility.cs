@@ -67,13 +67,9 @@ namespace Parsifal
 
        public byte[] ConvertStringToByte(string data)
        {
-           byte[] dato = new byte[1024];
-
            // GetBytes returns a new array sized to the encoded text, so "abc" gives 3 bytes and
            // "è" gives 2.
-           dato = System.Text.Encoding.UTF8.GetBytes(data);
-
-           return dato;
+           return System.Text.Encoding.UTF8.GetBytes(data);
        }
 
        /// <summary>
