@@ -36,7 +36,7 @@ namespace Parsifal
 
           // Writes go through an async queue. Once 5000 events are pending, new ones are dropped
           // rather than blocking the caller.
-          var wrapper1_1 = new NLog.Targets.Wrappers.AsyncTargetWrapper()
+          var asyncWrapper = new NLog.Targets.Wrappers.AsyncTargetWrapper()
           {
               WrappedTarget = fileTarget,
               QueueLimit = 5000,
@@ -45,7 +45,7 @@ namespace Parsifal
 
           // The target applies to every logger, including the one named "1" in LogEvent. Events
           // below Info are not written.
-          NLog.Config.SimpleConfigurator.ConfigureForTargetLogging(wrapper1_1, NLog.LogLevel.Info);
+          NLog.Config.SimpleConfigurator.ConfigureForTargetLogging(asyncWrapper, NLog.LogLevel.Info);
 
           logger.Info("                                                                                         ");
           logger.Info("----------------------------------------------AVVIO APPLICAZIONE------------------------");
