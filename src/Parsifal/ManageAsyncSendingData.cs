@@ -31,7 +31,7 @@ namespace Parsifal
             {
                 // The converted array is sent whole, so a message is not limited to
                 // bufferDataReader bytes.
-                bData = iUtility.ConvertStringToBye(data);
+                bData = iUtility.ConvertStringToByte(data);
                 // bData is an instance field, so overlapping calls on the same object overwrite
                 // the reference while an earlier send may still be pending.
                 aClient.BeginSend(bData, 0, bData.Length, SocketFlags.None, new AsyncCallback(OnSendedData),aClient);
