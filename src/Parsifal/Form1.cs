@@ -38,7 +38,7 @@ namespace Parsifal
 	    /// <summary>
 	    /// Prefix for each row's third text, followed by the item's nick.
 	    /// </summary>
-	    public const string iSuffixThirdText = "in streaming da ";
+	    public const string iPrefixThirdText = "in streaming da ";
         private ManageMixer iManageMixer = null;
         /// <summary>
         /// Meter level above which auto volume lowers the music (see _UpdateMeter).
@@ -1045,7 +1045,7 @@ namespace Parsifal
         {
             try
             {
-                dxListBoxItem lItem = new dxListBoxItem(aItem.Song, aItem.Artist, iSuffixThirdText + aItem.NickServer, aItem.Duration, ref dxListboxEx1);
+                dxListBoxItem lItem = new dxListBoxItem(aItem.Song, aItem.Artist, iPrefixThirdText + aItem.NickServer, aItem.Duration, ref dxListboxEx1);
                 lItem.Index = aItem.Index;
 
 
