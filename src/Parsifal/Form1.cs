@@ -329,9 +329,9 @@ namespace Parsifal
                     iManageClientEvent = new ManageParserClientEvent(iPClient, iManageSendDataClient, iUt);
                     iManageServerEvent = new ManageParserServerEvent(iPServer, iManageSendData, iClientPlusCollection, iUt, iManagePlaylistServer);
                 }
-                catch (Exception yxt)
+                catch (Exception xpt)
                 {
-                    iManageError.GetErrorAndDevelop(yxt);
+                    iManageError.GetErrorAndDevelop(xpt);
                 }
 
 
@@ -350,9 +350,9 @@ namespace Parsifal
                 Program.formSp.Invoke(new System.Threading.ThreadStart(Program.formSp.Close));
 
             }
-            catch (Exception ast)
+            catch (Exception xpt)
             {
-                iManageError.GetErrorAndDevelop(ast);
+                iManageError.GetErrorAndDevelop(xpt);
             }
             
 
@@ -626,9 +626,9 @@ namespace Parsifal
                     }
                 }
             }
-            catch (Exception xety)
+            catch (Exception xpt)
             {
-                iManageError.GetErrorAndDevelop(xety);
+                iManageError.GetErrorAndDevelop(xpt);
             }
         }
 
@@ -665,9 +665,9 @@ namespace Parsifal
                
                 
             }
-            catch (Exception xty)
+            catch (Exception xpt)
             {
-                iManageError.GetErrorAndDevelop(xty);
+                iManageError.GetErrorAndDevelop(xpt);
             }
         }
 
