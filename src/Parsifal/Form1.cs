@@ -241,8 +241,7 @@ namespace Parsifal
                 }
                 
                 mTimerForMeter = new System.Windows.Forms.Timer();
-                string lVersion = Application.ProductVersion;
-                this.Text += " " + lVersion;
+                this.Text += " " + Application.ProductVersion;
 
                 iUt.LogEvent("tre Main", LogLevel.Error);
 
@@ -467,9 +466,7 @@ namespace Parsifal
         {
             try
             {
-                UpdateMeter dMet = new UpdateMeter(_UpdateMeter);
-                Object[] lm = new object[] { volume };
-                this.Invoke(dMet, lm);
+                this.Invoke(new UpdateMeter(_UpdateMeter), new object[] { volume });
             }
             catch
             {
@@ -1008,8 +1005,7 @@ namespace Parsifal
                 {
                     // SelectedIndex is read on each pass. The row selected above keeps its
                     // scroller; if no row matched, the earlier selection is the one spared.
-                    int lSelIndex = dxListboxEx1.SelectedIndex;
-                    if (lSelIndex != i)
+                    if (dxListboxEx1.SelectedIndex != i)
                     {
                         dxListBoxItem lDxItem = (dxListBoxItem)dxListboxEx1.Items[i];
 
