@@ -38,7 +38,7 @@ namespace Parsifal
 	    /// <summary>
 	    /// Prefix for each row's third text, followed by the item's nick.
 	    /// </summary>
-	    public const string iSuffixThirdText = "in streaming da ";
+	    public const string iPrefixThirdText = "in streaming da ";
         private ManageMixer iManageMixer = null;
         /// <summary>
         /// Meter level above which auto volume lowers the music (see _UpdateMeter).
@@ -241,8 +241,7 @@ namespace Parsifal
                 }
                 
                 mTimerForMeter = new System.Windows.Forms.Timer();
-                string lVersion = Application.ProductVersion;
-                this.Text += " " + lVersion;
+                this.Text += " " + Application.ProductVersion;
 
                 iUt.LogEvent("tre Main", LogLevel.Error);
 
@@ -329,9 +328,9 @@ namespace Parsifal
                     iManageClientEvent = new ManageParserClientEvent(iPClient, iManageSendDataClient, iUt);
                     iManageServerEvent = new ManageParserServerEvent(iPServer, iManageSendData, iClientPlusCollection, iUt, iManagePlaylistServer);
                 }
-                catch (Exception yxt)
+                catch (Exception xpt)
                 {
-                    iManageError.GetErrorAndDevelop(yxt);
+                    iManageError.GetErrorAndDevelop(xpt);
                 }
 
 
@@ -350,9 +349,9 @@ namespace Parsifal
                 Program.formSp.Invoke(new System.Threading.ThreadStart(Program.formSp.Close));
 
             }
-            catch (Exception ast)
+            catch (Exception xpt)
             {
-                iManageError.GetErrorAndDevelop(ast);
+                iManageError.GetErrorAndDevelop(xpt);
             }
             
 
@@ -467,9 +466,7 @@ namespace Parsifal
         {
             try
             {
-                UpdateMeter dMet = new UpdateMeter(_UpdateMeter);
-                Object[] lm = new object[] { volume };
-                this.Invoke(dMet, lm);
+                this.Invoke(new UpdateMeter(_UpdateMeter), new object[] { volume });
             }
             catch
             {
@@ -626,9 +623,9 @@ namespace Parsifal
                     }
                 }
             }
-            catch (Exception xety)
+            catch (Exception xpt)
             {
-                iManageError.GetErrorAndDevelop(xety);
+                iManageError.GetErrorAndDevelop(xpt);
             }
         }
 
@@ -665,9 +662,9 @@ namespace Parsifal
                
                 
             }
-            catch (Exception xty)
+            catch (Exception xpt)
             {
-                iManageError.GetErrorAndDevelop(xty);
+                iManageError.GetErrorAndDevelop(xpt);
             }
         }
 
@@ -1008,8 +1005,7 @@ namespace Parsifal
                 {
                     // SelectedIndex is read on each pass. The row selected above keeps its
                     // scroller; if no row matched, the earlier selection is the one spared.
-                    int lSelIndex = dxListboxEx1.SelectedIndex;
-                    if (lSelIndex != i)
+                    if (dxListboxEx1.SelectedIndex != i)
                     {
                         dxListBoxItem lDxItem = (dxListBoxItem)dxListboxEx1.Items[i];
 
@@ -1045,7 +1041,7 @@ namespace Parsifal
         {
             try
             {
-                dxListBoxItem lItem = new dxListBoxItem(aItem.Song, aItem.Artist, iSuffixThirdText + aItem.NickServer, aItem.Duration, ref dxListboxEx1);
+                dxListBoxItem lItem = new dxListBoxItem(aItem.Song, aItem.Artist, iPrefixThirdText + aItem.NickServer, aItem.Duration, ref dxListboxEx1);
                 lItem.Index = aItem.Index;
 
 
