@@ -9,16 +9,16 @@ namespace CyroZa
     /// <summary>
     /// Label-like control: a rounded body with two borders, an optional glow and shine, its Text
     /// in ForeColor (right-aligned with RightToLeft.Yes) and, with ShowCopyButton, a small copy
-    /// button at the right end whose click raises _OnLunchCopyButtonEvent.
+    /// button at the right end whose click raises _OnLaunchCopyButtonEvent.
     /// </summary>
     class dxControlEx : Control
     {
         /// <summary>
         /// Raised by a click on the copy button.
         /// </summary>
-        public delegate void OnLunchCopyButtonEvent();
+        public delegate void OnLaunchCopyButtonEvent();
 
-        public event OnLunchCopyButtonEvent _OnLunchCopyButtonEvent;
+        public event OnLaunchCopyButtonEvent _OnLaunchCopyButtonEvent;
 
         private const int COPY_BUTTON_WIDTH = 18;
         private const int COPY_BUTTON_HEIGHT = 16;
@@ -54,14 +54,14 @@ namespace CyroZa
         }
 
         /// <summary>
-        /// A click at this client point raises _OnLunchCopyButtonEvent when the copy button is
+        /// A click at this client point raises _OnLaunchCopyButtonEvent when the copy button is
         /// shown and hit; returns whether it did.
         /// </summary>
         internal bool ClickCopyButtonAt(Point aClientPoint)
         {
             if (mShowCopyButton && CopyButtonRect.Contains(aClientPoint))
             {
-                if (_OnLunchCopyButtonEvent != null) { _OnLunchCopyButtonEvent(); }
+                if (_OnLaunchCopyButtonEvent != null) { _OnLaunchCopyButtonEvent(); }
                 return true;
             }
             return false;

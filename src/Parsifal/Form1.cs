@@ -248,8 +248,8 @@ namespace Parsifal
 
                 dxListboxEx1._OnDeleteItem += new Parsifal.GUI.dxListboxEx.OnDeleteItem(dxListboxEx1__OnDeleteItem);
                 dxListboxEx1._OnChangeOrderPlaylistItem += new Parsifal.GUI.dxListboxEx.OnChangeOrderPlaylistItem(dxListboxEx1__OnChangeOrderPlaylistItem);
-                dxListboxEx1._OnLaunchErrorFromPlaylistItem += new Parsifal.GUI.dxListboxEx.OnLaunchErrorFromPlaylistItem(dxListboxEx1__OnLunchErrorFromPlaylistItem);
-                dxListboxEx1._OnLaunchOnAirItem += new Parsifal.GUI.dxListboxEx.OnLaunchOnAirItem(dxListboxEx1__OnLunchOnAirItem);
+                dxListboxEx1._OnLaunchErrorFromPlaylistItem += new Parsifal.GUI.dxListboxEx.OnLaunchErrorFromPlaylistItem(dxListboxEx1__OnLaunchErrorFromPlaylistItem);
+                dxListboxEx1._OnLaunchOnAirItem += new Parsifal.GUI.dxListboxEx.OnLaunchOnAirItem(dxListboxEx1__OnLaunchOnAirItem);
                 dxListboxEx1._OnDraggedFileFromExtern += new Parsifal.GUI.dxListboxEx.OnDraggedFileFromExtern(dxListboxEx1__OnDraggedFileFromExtern);
 
 
@@ -261,7 +261,7 @@ namespace Parsifal
                 iUt.LogEvent("4b Main", LogLevel.Error);
                 
                 //Creazione del gestore degli eventi del dxControlEx
-                labelUrlServer._OnLunchCopyButtonEvent += new CyroZa.dxControlEx.OnLunchCopyButtonEvent(labelUrlServer__OnLunchCopyButtonEvent);
+                labelUrlServer._OnLaunchCopyButtonEvent += new CyroZa.dxControlEx.OnLaunchCopyButtonEvent(labelUrlServer__OnLaunchCopyButtonEvent);
 				
                 iUt.LogEvent("4c Main", LogLevel.Error);
 
@@ -433,7 +433,7 @@ namespace Parsifal
         /// The empty check matters because Clipboard.SetText throws on an empty string, which is
         /// the value while the broadcast is stopped.
         /// </summary>
-        void labelUrlServer__OnLunchCopyButtonEvent()
+        void labelUrlServer__OnLaunchCopyButtonEvent()
         {
             if (labelUrlServer.Text != "")
             {
@@ -634,7 +634,7 @@ namespace Parsifal
         /// Evento di lancio per un item da esterno
         /// </summary>
         /// <param name="aItem"></param>
-        void dxListboxEx1__OnLunchOnAirItem(dxListBoxItem aItem)
+        void dxListboxEx1__OnLaunchOnAirItem(dxListBoxItem aItem)
         {
             try
             {
@@ -786,7 +786,7 @@ namespace Parsifal
         }
         #endregion
 
-        void dxListboxEx1__OnLunchErrorFromPlaylistItem(Exception err)
+        void dxListboxEx1__OnLaunchErrorFromPlaylistItem(Exception err)
         {
             iUt.LogEvent("FORM : " + err.Message, LogLevel.Error);
         }
